@@ -1,0 +1,16 @@
+using System;
+namespace Bones2D
+{
+    /*** Binary Marshalling ***/
+
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Net;
+using System.IO;
+using System.Threading;
+using LuaFramework;
+
+/// <summary>
+/// 线程下载类
+/// </summary>
+public class ThreadDownloadFile
+{
+    public bool isComplete = false;
+    // 下载进度，%
+    public int progress = 0;
+    public long fileSize = -1;
+    // 已下载的字节数
+    public long bytesReceived = 0;
+    // 有错误时，错误内容
+    public string error = null;
+    public string url;
+    public string path;
+
+    protected MessageFunc callback;//int, long
+    public WebClientEx client;
+    private const string ext = ".data";
+
+    /// <summary>
+    /// WebClientEx
+    /// </summary>
+    public class WebClientEx : WebClient
+    {
+        public WebClientEx() : base() { }
+        public int Timeout { get; set; }
+        protected override WebRequest GetWebRequest(Uri address)
+        {
+            WebRequest wr = base.GetWebRequest(address);
+            wr.Timeout = Timeout;
+            return wr;
+        }
+    }
+
+    public ThreadDownloadFile(string url, string path, MessageFunc onComplete = null, MessageFunc onProgress = null)
+    {
+
+        this.url = url;
+        this.path = path;
+        try
+        {
+            Util.CreateDirectory(path);
+            client = new ThreadDownloadFile.WebClientEx();
+            client.Timeout = 5000;
+            // This is a static setting, so it applies to every HTTPS request in the process and
+            // accepts only certificates with no policy errors.
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => { return d == System.Net.Security.SslPolicyErrors.None; };
+            client.DownloadProgressChanged += (sender, e) =>
+            {
+                // Resetting the shared counter tells the polling loop in ThreadManager that the
+                // transfer is alive; otherwise it times out after about 5.2 seconds.
+                TimeCnt.timeCnt = 0;
+                // Fields and onProgress update only when the whole percent changes, so there are
+                // at most about 101 calls per file.
+                if (e.ProgressPercentage != progress)
+                {
+                    progress = e.ProgressPercentage;
+                    fileSize = e.TotalBytesToReceive;
+                    bytesReceived = e.BytesReceived;
+                    // 防止下载进度连接回调时，主函数退出（已经下到尾部），子函数使用onProgress变量为NULL导致崩溃
+                    if (onProgress != null)
+                        MessageCenter.Call(onProgress, progress, bytesReceived);
+                }
+            };
+            client.DownloadFileCompleted += (sender, e) =>
+            {
+                TimeCnt.timeCnt = 0;
+                if (e.Error != null)
+                {
+                    error = e.Error.Message;
+                }
+                else if (e.Cancelled)
+                {
+                    error = "Cancelled";
+                }
+                else if (bytesReceived != fileSize)
+                {
+                    // Any gap between the last reported byte count and the total size counts as
+                    // failure and blocks the rename.
+                    error = "bytesReceived != fileSize";
+                }
+                
+                if (error == null)
+                {
+                
+  					//重命名文件
+                    if (!Util.RenameFile(path + ext, path) || !Util.HasFile(path))
+                    {
+                        error = "RenameFile error";
+                    }
+                }
+                // 防止下载进度连接回调时，主函数退出（已经下到尾部），子函数使用onComplete变量为NULL导致崩溃
+                if (onComplete != null)
+                    MessageCenter.Call(onComplete, this);
+                Util.LogError("-------444-------DownloadFileCompleted-----error:" + error);
+                // This is set after onComplete returns, so the polling loop keeps waiting while
+                // that callback runs.
+                isComplete = true;
+                if (error != null)
+                {
+                    client.CancelAsync();
+                    client.Dispose();
+                    MessageCenter.Call(onProgress, "neterror");
+                }
+            };
+            // Bytes go to path plus ".data" and are renamed to path only on success, so a partial
+            // file never sits at path.
+            client.DownloadFileAsync(new Uri(url), path + ext);
+        }
+
+        catch (Exception e)
+        {
+            // Setup failures surface only through error and isComplete; no callback fires.
+            error = e.Message;
+            isComplete = true;
+        }
+    }
+}
