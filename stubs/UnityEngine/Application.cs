@@ -1,0 +1,295 @@
+// Stand-in for the Unity engine (host): Application, Debug, Screen, PlayerPrefs and the small GUI/clipboard helpers.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsWebPlayer = 5,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum UserAuthorization
+    {
+        WebCam = 1,
+        Microphone = 2
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void ResetState()
+        {
+            logMessageReceived = null;
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
+        static string Folder(string path)
+        {
+            Directory.CreateDirectory(path);
+            return path.Replace('\\', '/');
+        }
+
+        public static string dataPath { get { return Folder(FrameDriver.DataPath); } }
+        public static string persistentDataPath { get { return Folder(FrameDriver.PersistentDataPath); } }
+        public static string streamingAssetsPath { get { return Folder(FrameDriver.StreamingAssetsPath); } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static void OpenURL(string url)
+        {
+            FrameDriver.OpenedUrls.Add(url);
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+        }
+
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+        {
+            return new AsyncOperation().Done();
+        }
+
+        public static bool HasUserAuthorization(UserAuthorization mode)
+        {
+            return true;
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Write(LogType.Log, Str(message), ""); }
+        public static void LogWarning(object message) { Write(LogType.Warning, Str(message), ""); }
+        public static void LogError(object message) { Write(LogType.Error, Str(message), ""); }
+
+        static string Str(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        internal static void Write(LogType type, string text, string stackTrace)
+        {
+            string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : "[Error] ";
+            FrameDriver.Logs.Add(prefix + text);
+            Console.Out.WriteLine(prefix + text);
+            Application.RaiseLog(text, stackTrace, type);
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return FrameDriver.ScreenWidth; } }
+        public static int height { get { return FrameDriver.ScreenHeight; } }
+        public static bool fullScreen { get; set; } = true;
+        public static int sleepTimeout { get; set; }
+    }
+
+    // Kept in PlayerPrefs.txt under Application.persistentDataPath, written on every change.
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> values;
+        static string folder;
+
+        internal static void Drop()
+        {
+            values = null;
+            folder = null;
+        }
+
+        static string FilePath { get { return Path.Combine(FrameDriver.PersistentDataPath, "PlayerPrefs.txt"); } }
+
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values == null || folder != FrameDriver.PersistentDataPath)
+                {
+                    folder = FrameDriver.PersistentDataPath;
+                    values = new Dictionary<string, string>();
+                    if (File.Exists(FilePath))
+                    {
+                        foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
+                        {
+                            int tab = line.IndexOf('\t');
+                            if (tab > 0)
+                            {
+                                values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                            }
+                        }
+                    }
+                }
+                return values;
+            }
+        }
+
+        static string Escape(string s)
+        {
+            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+        }
+
+        static string Unescape(string s)
+        {
+            var sb = new StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '\\' && i + 1 < s.Length)
+                {
+                    char n = s[++i];
+                    sb.Append(n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n);
+                }
+                else
+                {
+                    sb.Append(s[i]);
+                }
+            }
+            return sb.ToString();
+        }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(FrameDriver.PersistentDataPath);
+            var sb = new StringBuilder();
+            foreach (KeyValuePair<string, string> kv in Values)
+            {
+                sb.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
+            }
+            File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);
+        }
+
+        static void Set(string key, string value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static void SetString(string key, string value) { Set(key, value ?? ""); }
+        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            return Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)
+                ? i : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue)
+        {
+            return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)
+                ? f : defaultValue;
+        }
+
+        public static void DeleteKey(string key)
+        {
+            if (Values.Remove(key))
+            {
+                Save();
+            }
+        }
+
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            Save();
+        }
+    }
+
+    public enum ScaleMode
+    {
+        StretchToFill = 0,
+        ScaleAndCrop = 1,
+        ScaleToFit = 2
+    }
+
+    public static class GUI
+    {
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
+        {
+        }
+    }
+
+    public static class GUILayout
+    {
+        public static void Label(string text)
+        {
+        }
+    }
+
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+
+    public class TextEditor
+    {
+        bool focused;
+
+        public string text { get; set; } = "";
+
+        public void OnFocus()
+        {
+            focused = true;
+        }
+
+        public void Copy()
+        {
+            if (focused)
+            {
+                GUIUtility.systemCopyBuffer = text;
+            }
+        }
+    }
+
+    public struct NetworkPlayer
+    {
+        public string ipAddress { get { return "127.0.0.1"; } }
+    }
+
+    public static class Network
+    {
+        public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+    }
+}
