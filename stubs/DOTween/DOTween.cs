@@ -180,7 +180,16 @@ namespace DG.Tweening
             float dt = Time.deltaTime;
             foreach (Tweener t in all.ToArray())
             {
-                t.Advance(dt);
+                try
+                {
+                    t.Advance(dt);
+                }
+                catch (Exception e)
+                {
+                    // As the library's safe mode: a failing callback is logged and the other tweens go on.
+                    t.killed = true;
+                    Debug.LogWarning("An error inside a tween callback was taken care of: " + e);
+                }
             }
             all.RemoveAll(t => t.killed);
         }

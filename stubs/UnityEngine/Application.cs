@@ -49,10 +49,7 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        internal static void ResetState()
-        {
-            logMessageReceived = null;
-        }
+        internal static void ResetState() { logMessageReceived = null; }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
@@ -65,34 +62,22 @@ namespace UnityEngine
             return path.Replace('\\', '/');
         }
 
-        public static string dataPath { get { return Folder(FrameDriver.DataPath); } }
-        public static string persistentDataPath { get { return Folder(FrameDriver.PersistentDataPath); } }
-        public static string streamingAssetsPath { get { return Folder(FrameDriver.StreamingAssetsPath); } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static string dataPath => Folder(FrameDriver.DataPath);
+        public static string persistentDataPath => Folder(FrameDriver.PersistentDataPath);
+        public static string streamingAssetsPath => Folder(FrameDriver.StreamingAssetsPath);
+        public static bool isEditor => false;
+        public static bool isMobilePlatform => false;
+        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void OpenURL(string url)
-        {
-            FrameDriver.OpenedUrls.Add(url);
-        }
+        public static void OpenURL(string url) { FrameDriver.OpenedUrls.Add(url); }
 
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-        }
+        public static void Quit() { Debug.Log("Application.Quit"); }
 
-        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
-        {
-            return new AsyncOperation().Done();
-        }
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) => new AsyncOperation().Done();
 
-        public static bool HasUserAuthorization(UserAuthorization mode)
-        {
-            return true;
-        }
+        public static bool HasUserAuthorization(UserAuthorization mode) => true;
     }
 
     public static class Debug
@@ -101,24 +86,24 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write(LogType.Warning, Str(message), ""); }
         public static void LogError(object message) { Write(LogType.Error, Str(message), ""); }
 
-        static string Str(object message)
-        {
-            return message == null ? "Null" : message.ToString();
-        }
+        static string Str(object message) => message == null ? "Null" : message.ToString();
 
         internal static void Write(LogType type, string text, string stackTrace)
         {
             string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : "[Error] ";
-            FrameDriver.Logs.Add(prefix + text);
-            Console.Out.WriteLine(prefix + text);
+            lock (FrameDriver.Logs)
+            {
+                FrameDriver.Logs.Add(prefix + text);
+                Console.Out.WriteLine(prefix + text);
+            }
             Application.RaiseLog(text, stackTrace, type);
         }
     }
 
     public static class Screen
     {
-        public static int width { get { return FrameDriver.ScreenWidth; } }
-        public static int height { get { return FrameDriver.ScreenHeight; } }
+        public static int width => FrameDriver.ScreenWidth;
+        public static int height => FrameDriver.ScreenHeight;
         public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; }
     }
@@ -135,7 +120,7 @@ namespace UnityEngine
             folder = null;
         }
 
-        static string FilePath { get { return Path.Combine(FrameDriver.PersistentDataPath, "PlayerPrefs.txt"); } }
+        static string FilePath => Path.Combine(FrameDriver.PersistentDataPath, "PlayerPrefs.txt");
 
         static Dictionary<string, string> Values
         {
@@ -162,9 +147,7 @@ namespace UnityEngine
         }
 
         static string Escape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        }
+            => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
 
         static string Unescape(string s)
         {
@@ -204,11 +187,12 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static string GetString(string key) => GetString(key, "");
+        public static string GetString(string key, string defaultValue)
+            => Values.TryGetValue(key, out string v) ? v : defaultValue;
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static float GetFloat(string key) => GetFloat(key, 0f);
+        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static int GetInt(string key, int defaultValue)
         {
@@ -246,16 +230,12 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
-        {
-        }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
     }
 
     public static class GUILayout
     {
-        public static void Label(string text)
-        {
-        }
+        public static void Label(string text) { }
     }
 
     public static class GUIUtility
@@ -269,10 +249,7 @@ namespace UnityEngine
 
         public string text { get; set; } = "";
 
-        public void OnFocus()
-        {
-            focused = true;
-        }
+        public void OnFocus() { focused = true; }
 
         public void Copy()
         {
@@ -285,11 +262,11 @@ namespace UnityEngine
 
     public struct NetworkPlayer
     {
-        public string ipAddress { get { return "127.0.0.1"; } }
+        public string ipAddress => "127.0.0.1";
     }
 
     public static class Network
     {
-        public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+        public static NetworkPlayer player => new NetworkPlayer();
     }
 }

@@ -32,9 +32,7 @@ namespace UnityEngine
         internal int h;
         internal Color32[] pixels = new Color32[0];
 
-        internal Texture()
-        {
-        }
+        internal Texture() { }
 
         internal void Allocate(int width, int height)
         {
@@ -44,8 +42,8 @@ namespace UnityEngine
             Array.Fill(pixels, new Color32(255, 255, 255, 255));
         }
 
-        public virtual int width { get { return w; } }
-        public virtual int height { get { return h; } }
+        public virtual int width => w;
+        public virtual int height => h;
 
         internal override Object CloneAsset()
         {
@@ -58,9 +56,7 @@ namespace UnityEngine
     // Pixels are stored row by row from the bottom row (y = 0) up, blank (white) at first.
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -87,15 +83,9 @@ namespace UnityEngine
             }
         }
 
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])pixels.Clone();
-        }
+        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
 
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-        }
+        public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 
         public Color[] GetPixels()
         {
@@ -115,14 +105,9 @@ namespace UnityEngine
             }
         }
 
-        public void Apply()
-        {
-        }
+        public void Apply() { }
 
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-            ReadPixels(source, destX, destY, true);
-        }
+        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
 
         // Copies from RenderTexture.active (blank white when none is active).
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
@@ -150,20 +135,11 @@ namespace UnityEngine
         }
 
         // Not a real JPEG/PNG: a small header ("SIMG", width, height) and the RGBA bytes.
-        public byte[] EncodeToJPG(int quality)
-        {
-            return Encode();
-        }
+        public byte[] EncodeToJPG(int quality) => Encode();
 
-        public byte[] EncodeToJPG()
-        {
-            return Encode();
-        }
+        public byte[] EncodeToJPG() => Encode();
 
-        public byte[] EncodeToPNG()
-        {
-            return Encode();
-        }
+        public byte[] EncodeToPNG() => Encode();
 
         byte[] Encode()
         {
@@ -190,23 +166,15 @@ namespace UnityEngine
 
     public sealed class RenderTexture : Texture
     {
-        internal RenderTexture(int width, int height)
-        {
-            Allocate(width, height);
-        }
+        internal RenderTexture(int width, int height) { Allocate(width, height); }
 
         public static RenderTexture active { get; set; }
         public bool autoGenerateMips { get; set; } = true;
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-        {
-            return new RenderTexture(width, height);
-        }
+            => new RenderTexture(width, height);
 
-        public static RenderTexture GetTemporary(int width, int height)
-        {
-            return new RenderTexture(width, height);
-        }
+        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height);
 
         public static void ReleaseTemporary(RenderTexture temp)
         {
@@ -219,9 +187,7 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        Sprite()
-        {
-        }
+        Sprite() { }
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
@@ -236,9 +202,7 @@ namespace UnityEngine
         }
 
         internal static Sprite Whole(Texture2D texture)
-        {
-            return Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-        }
+            => Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     }
 
     public sealed class AudioClip : Object
@@ -249,14 +213,12 @@ namespace UnityEngine
 
         float[] data = new float[0];
 
-        AudioClip()
-        {
-        }
+        AudioClip() { }
 
         public int samples { get; private set; }
         public int channels { get; private set; }
         public int frequency { get; private set; }
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+        public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -268,10 +230,7 @@ namespace UnityEngine
         }
 
         // A silent one-second clip (a sound asked for by path).
-        internal static AudioClip Silent(string name)
-        {
-            return Create(name, 44100, 1, 44100, false);
-        }
+        internal static AudioClip Silent(string name) => Create(name, 44100, 1, 44100, false);
 
         public bool GetData(float[] target, int offsetSamples)
         {
@@ -299,20 +258,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        internal Material(string name)
-        {
-            this.name = name;
-        }
+        internal Material(string name) { this.name = name; }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] content;
 
-        public TextAsset(string text)
-        {
-            content = Encoding.UTF8.GetBytes(text ?? "");
-        }
+        public TextAsset(string text) { content = Encoding.UTF8.GetBytes(text ?? ""); }
 
         internal TextAsset(byte[] bytes, string name)
         {
@@ -320,9 +273,9 @@ namespace UnityEngine
             this.name = name;
         }
 
-        public string text { get { return WWW.Decode(content); } }
-        public byte[] bytes { get { return (byte[])content.Clone(); } }
-        public override string ToString() { return text; }
+        public string text => WWW.Decode(content);
+        public byte[] bytes => (byte[])content.Clone();
+        public override string ToString() => text;
     }
 
     // What FrameDriver.SetResource put under a path; else blank images, silent clips, new materials.
@@ -330,20 +283,11 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> made = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        internal static string Key(string path)
-        {
-            return (path ?? "").Replace('\\', '/').Trim('/');
-        }
+        internal static string Key(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
-        internal static void ClearCache()
-        {
-            made.Clear();
-        }
+        internal static void ClearCache() { made.Clear(); }
 
-        public static Object Load(string path)
-        {
-            return FrameDriver.GetResource(path);
-        }
+        public static Object Load(string path) => FrameDriver.GetResource(path);
 
         public static T Load<T>(string path) where T : Object
         {
@@ -399,28 +343,23 @@ namespace UnityEngine
             return o;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
+        public static void UnloadAsset(Object assetToUnload) { }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation().Done();
-        }
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation().Done();
     }
 
     public sealed class AssetBundleCreateRequest : AsyncOperation
     {
         internal AssetBundle bundle;
 
-        public AssetBundle assetBundle { get { return bundle; } }
+        public AssetBundle assetBundle => bundle;
     }
 
     public sealed class AssetBundleRequest : AsyncOperation
     {
         internal Object loaded;
 
-        public Object asset { get { return loaded; } }
+        public Object asset => loaded;
     }
 
     // A plain zip archive; entries are found by name, case-insensitive, with or without folder and extension.
@@ -430,9 +369,7 @@ namespace UnityEngine
         readonly List<string> order = new List<string>();
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        AssetBundle()
-        {
-        }
+        AssetBundle() { }
 
         internal static AssetBundle FromBytes(byte[] data, string name)
         {
@@ -486,7 +423,7 @@ namespace UnityEngine
             return request;
         }
 
-        internal IEnumerable<string> EntryNames { get { return order.ToArray(); } }
+        internal IEnumerable<string> EntryNames => order.ToArray();
 
         internal byte[] ReadEntry(string name)
         {
@@ -529,10 +466,7 @@ namespace UnityEngine
             return LoadAsset(name, typeof(T)) as T;
         }
 
-        public Object LoadAsset(string name)
-        {
-            return LoadAsset(name, typeof(Object));
-        }
+        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 
         public Object LoadAsset(string name, Type type)
         {
@@ -567,10 +501,7 @@ namespace UnityEngine
             return all.ToArray();
         }
 
-        public string[] GetAllAssetNames()
-        {
-            return order.ConvertAll(e => e.ToLowerInvariant()).ToArray();
-        }
+        public string[] GetAllAssetNames() => order.ConvertAll(e => e.ToLowerInvariant()).ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -617,10 +548,10 @@ namespace UnityEngine
         }
     }
 
-    // file:// URLs and plain paths are read at once; http(s) goes through HttpClient on a background task.
+    // file:// URLs and plain paths are read at once; http(s) goes through HttpClient on a background task (15 s timeout).
     public class WWW
     {
-        static readonly HttpClient http = new HttpClient();
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         readonly Task<(byte[], string)> request;
         byte[] result;
         string failure;
@@ -677,8 +608,10 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return request == null || request.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        // Frames run faster than the network: a pending request is given up to 100 ms of real time per query,
+        // so that a local server's answer arrives within a frame or two of frame time.
+        public bool isDone => request == null || request.IsCompleted || request.Wait(100);
+        public float progress => isDone ? 1f : 0f;
 
         public byte[] bytes
         {
@@ -698,7 +631,7 @@ namespace UnityEngine
             }
         }
 
-        public string text { get { return Decode(bytes); } }
+        public string text => Decode(bytes);
 
         public AssetBundle assetBundle
         {

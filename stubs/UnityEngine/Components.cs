@@ -18,10 +18,7 @@ namespace UnityEngine
 
         static Camera fallback;
 
-        internal static void ResetState()
-        {
-            fallback = null;
-        }
+        internal static void ResetState() { fallback = null; }
 
         // The first enabled camera tagged "MainCamera", else a hidden camera kept across scene loads.
         public static Camera main
@@ -56,20 +53,12 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return position;
-        }
+        public Vector3 WorldToScreenPoint(Vector3 position) => position;
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return position;
-        }
+        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
 
         // Nothing is drawn.
-        public void Render()
-        {
-        }
+        public void Render() { }
     }
 
     public sealed class Canvas : Behaviour
@@ -98,15 +87,12 @@ namespace UnityEngine
         double startTime;
         bool playing;
 
-        internal override void Added()
-        {
-            Play();
-        }
+        internal override void Added() { Play(); }
 
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
-        public bool isPlaying { get { return playing && (loop || FrameDriver.now - startTime < duration); } }
-        public bool isStopped { get { return !isPlaying; } }
+        public bool isPlaying => playing && (loop || FrameDriver.now - startTime < duration);
+        public bool isStopped => !isPlaying;
 
         public void Play()
         {
@@ -114,18 +100,12 @@ namespace UnityEngine
             startTime = FrameDriver.now;
         }
 
-        public void Stop()
-        {
-            playing = false;
-        }
+        public void Stop() { playing = false; }
     }
 
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(float normalizedTime)
-        {
-            this.normalizedTime = normalizedTime;
-        }
+        internal AnimatorStateInfo(float normalizedTime) { this.normalizedTime = normalizedTime; }
 
         public float normalizedTime { get; }
     }
@@ -144,9 +124,7 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo((float)(FrameDriver.now - playStart));
-        }
+            => new AnimatorStateInfo((float)(FrameDriver.now - playStart));
     }
 
     // Records what it plays (FrameDriver.PlayedClips); no sound comes out.
@@ -175,10 +153,7 @@ namespace UnityEngine
             }
         }
 
-        public void Stop()
-        {
-            playing = false;
-        }
+        public void Stop() { playing = false; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

@@ -30,15 +30,12 @@ namespace UnityEngine
     {
         static readonly LocationService locationService = new LocationService();
 
-        public static Vector3 acceleration { get { return FrameDriver.Acceleration; } }
-        public static Vector3 mousePosition { get { return FrameDriver.MousePosition; } }
-        public static LocationService location { get { return locationService; } }
+        public static Vector3 acceleration => FrameDriver.Acceleration;
+        public static Vector3 mousePosition => FrameDriver.MousePosition;
+        public static LocationService location => locationService;
         public static bool multiTouchEnabled { get; set; } = true;
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return FrameDriver.IsKeyUp(key);
-        }
+        public static bool GetKeyUp(KeyCode key) => FrameDriver.IsKeyUp(key);
     }
 
     public enum LocationServiceStatus
@@ -73,23 +70,18 @@ namespace UnityEngine
     // Over FrameDriver.LocationEnabled and FrameDriver.Location: Start runs at once, or fails when disabled.
     public sealed class LocationService
     {
-        internal LocationService()
-        {
-        }
+        internal LocationService() { }
 
-        public bool isEnabledByUser { get { return FrameDriver.LocationEnabled; } }
+        public bool isEnabledByUser => FrameDriver.LocationEnabled;
         public LocationServiceStatus status { get; internal set; }
-        public LocationInfo lastData { get { return FrameDriver.Location; } }
+        public LocationInfo lastData => FrameDriver.Location;
 
         public void Start()
         {
             status = FrameDriver.LocationEnabled ? LocationServiceStatus.Running : LocationServiceStatus.Failed;
         }
 
-        public void Stop()
-        {
-            status = LocationServiceStatus.Stopped;
-        }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     // Records FrameDriver.MicrophoneSamples into the clip that Start returns; the position follows frame time.
@@ -99,12 +91,9 @@ namespace UnityEngine
         static bool loop;
         static double startTime;
 
-        internal static void ResetState()
-        {
-            clip = null;
-        }
+        internal static void ResetState() { clip = null; }
 
-        public static string[] devices { get { return new[] { "Microphone" }; } }
+        public static string[] devices => new[] { "Microphone" };
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
@@ -121,10 +110,7 @@ namespace UnityEngine
             return clip;
         }
 
-        public static void End(string deviceName)
-        {
-            clip = null;
-        }
+        public static void End(string deviceName) { clip = null; }
 
         public static bool IsRecording(string deviceName)
         {
@@ -135,10 +121,7 @@ namespace UnityEngine
             return loop || RawPosition() < clip.samples;
         }
 
-        static long RawPosition()
-        {
-            return (long)((FrameDriver.now - startTime) * clip.frequency);
-        }
+        static long RawPosition() => (long)((FrameDriver.now - startTime) * clip.frequency);
 
         public static int GetPosition(string deviceName)
         {
@@ -153,13 +136,10 @@ namespace UnityEngine
 
     public struct WebCamDevice
     {
-        internal WebCamDevice(string name)
-        {
-            this.name = name;
-        }
+        internal WebCamDevice(string name) { this.name = name; }
 
         public string name { get; }
-        public bool isFrontFacing { get { return false; } }
+        public bool isFrontFacing => false;
     }
 
     // Frames come from FrameDriver.WebCamPixels / WebCamWidth / WebCamHeight.
@@ -170,21 +150,15 @@ namespace UnityEngine
             this.deviceName = deviceName;
         }
 
-        public static WebCamDevice[] devices { get { return new[] { new WebCamDevice("Camera") }; } }
+        public static WebCamDevice[] devices => new[] { new WebCamDevice("Camera") };
         public string deviceName { get; }
         public bool isPlaying { get; private set; }
-        public override int width { get { return FrameDriver.WebCamWidth; } }
-        public override int height { get { return FrameDriver.WebCamHeight; } }
+        public override int width => FrameDriver.WebCamWidth;
+        public override int height => FrameDriver.WebCamHeight;
 
-        public void Play()
-        {
-            isPlaying = true;
-        }
+        public void Play() { isPlaying = true; }
 
-        public void Stop()
-        {
-            isPlaying = false;
-        }
+        public void Stop() { isPlaying = false; }
 
         public Color32[] GetPixels32()
         {
@@ -210,15 +184,9 @@ namespace UnityEngine
     {
         internal static int vibrations;
 
-        public static void Vibrate()
-        {
-            vibrations++;
-        }
+        public static void Vibrate() { vibrations++; }
 
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
-        {
-            return true;
-        }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => true;
     }
 
     // Done on the next frame; 1 ms for the loopback address, -1 (unreachable) for every other host.
@@ -235,50 +203,30 @@ namespace UnityEngine
         }
 
         public string address { get; }
-        public bool isDone { get { return Time.frameCount >= readyFrame; } }
-        public int time { get { return isDone && loopback ? 1 : -1; } }
+        public bool isDone => Time.frameCount >= readyFrame;
+        public int time => isDone && loopback ? 1 : -1;
 
-        public void DestroyPing()
-        {
-        }
+        public void DestroyPing() { }
     }
 
     // The phone's Java side: nothing is called; results are default values.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-        }
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
         internal string className { get; }
 
-        public void Dispose()
-        {
-        }
+        public void Dispose() { }
 
-        public void Call(string methodName, params object[] args)
-        {
-        }
+        public void Call(string methodName, params object[] args) { }
 
-        public ReturnType Call<ReturnType>(string methodName, params object[] args)
-        {
-            return Default<ReturnType>();
-        }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Default<ReturnType>();
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-        }
+        public void CallStatic(string methodName, params object[] args) { }
 
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            return Default<ReturnType>();
-        }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Default<ReturnType>();
 
-        public FieldType GetStatic<FieldType>(string fieldName)
-        {
-            return Default<FieldType>();
-        }
+        public FieldType GetStatic<FieldType>(string fieldName) => Default<FieldType>();
 
         // A Java object result is a new inert object, so that calls chained on it do nothing.
         static T Default<T>()
@@ -293,8 +241,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className)
-        {
-        }
+        public AndroidJavaClass(string className) : base(className) { }
     }
 }

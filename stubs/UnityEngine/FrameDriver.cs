@@ -56,15 +56,9 @@ namespace UnityEngine
         public static readonly List<string> PlayedClips = new List<string>();
 
         /// <summary>Makes Input.GetKeyUp(key) true during the next frame only.</summary>
-        public static void KeyUp(KeyCode key)
-        {
-            keysNext.Add(key);
-        }
+        public static void KeyUp(KeyCode key) { keysNext.Add(key); }
 
-        internal static bool IsKeyUp(KeyCode key)
-        {
-            return inStep && keysNow.Contains(key);
-        }
+        internal static bool IsKeyUp(KeyCode key) => inStep && keysNow.Contains(key);
 
         /// <summary>What Resources.Load(path) returns; a GameObject put here becomes a prefab outside the scene.</summary>
         public static void SetResource(string path, Object asset)
@@ -78,9 +72,7 @@ namespace UnityEngine
         }
 
         internal static Object GetResource(string path)
-        {
-            return resources.TryGetValue(Resources.Key(path), out Object o) && o ? o : null;
-        }
+            => resources.TryGetValue(Resources.Key(path), out Object o) && o ? o : null;
 
         public static void SendApplicationPause(bool paused)
         {
@@ -150,12 +142,17 @@ namespace UnityEngine
                         co.Advance();
                     }
                 }
-                foreach (KeyValuePair<Object, double> d in destroys.ToArray())
+                for (bool any = true; any;)
                 {
-                    if (now >= d.Value - 1e-6)
+                    any = false;
+                    foreach (KeyValuePair<Object, double> d in destroys.ToArray())
                     {
-                        destroys.Remove(d);
-                        DestroyNow(d.Key, true);
+                        if (now >= d.Value - 1e-6)
+                        {
+                            any = true;
+                            destroys.Remove(d);
+                            DestroyNow(d.Key, true);
+                        }
                     }
                 }
                 if (pendingScene != null)
@@ -271,10 +268,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Register(GameObject go)
-        {
-            objects.Add(go);
-        }
+        internal static void Register(GameObject go) { objects.Add(go); }
 
         // Live objects of the loaded scenes (not prefab assets nor the stand-in's hidden camera).
         internal static IEnumerable<GameObject> SceneObjects()
@@ -490,7 +484,7 @@ namespace UnityEngine
         internal static void LogException(Exception e)
         {
             Debug.Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
-            Console.Out.WriteLine(e.ToString());
+            Console.Out.WriteLine(e.StackTrace);
         }
     }
 

@@ -13,13 +13,9 @@ namespace UnityEngine
         readonly RectTransform rectTransform;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
+        public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, true)
-        {
-        }
+        public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool register)
         {
@@ -33,7 +29,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform { get { return rectTransform; } }
+        public Transform transform => rectTransform;
 
         // True when the root of this object is an asset (a prefab outside every scene).
         internal bool AssetTree
@@ -48,9 +44,9 @@ namespace UnityEngine
                 return t.gameObject.isAsset;
             }
         }
-        public GameObject gameObject { get { return this; } }
+        public GameObject gameObject => this;
         public int layer { get; set; }
-        public bool activeSelf { get { return activeSelfRaw; } }
+        public bool activeSelf => activeSelfRaw;
 
         public bool activeInHierarchy
         {
@@ -73,10 +69,7 @@ namespace UnityEngine
             set { tagName = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return tagName == t;
-        }
+        public bool CompareTag(string t) => tagName == t;
 
         public void SetActive(bool value)
         {
@@ -210,10 +203,7 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -289,8 +279,8 @@ namespace UnityEngine
     {
         internal GameObject go;
 
-        public GameObject gameObject { get { return go; } }
-        public Transform transform { get { return go.transform; } }
+        public GameObject gameObject => go;
+        public Transform transform => go.transform;
 
         public override string name
         {
@@ -315,18 +305,19 @@ namespace UnityEngine
         }
 
         // Called once the component sits on its GameObject (before any message).
-        internal virtual void Added()
-        {
-        }
+        internal virtual void Added() { }
 
-        public bool CompareTag(string t) { return go.CompareTag(t); }
-        public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { go.GetComponentsInChildren(includeInactive, result); }
+        public bool CompareTag(string t) => go.CompareTag(t);
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type type) => go.GetComponent(type);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            go.GetComponentsInChildren(includeInactive, result);
+        }
     }
 
     public class Behaviour : Component
@@ -360,6 +351,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledRaw && !destroyed && go.activeInHierarchy; } }
+        public bool isActiveAndEnabled => enabledRaw && !destroyed && go.activeInHierarchy;
     }
 }

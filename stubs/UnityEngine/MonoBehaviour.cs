@@ -41,10 +41,7 @@ namespace UnityEngine
             return found;
         }
 
-        internal bool HasMessage(string name, int argc = 0)
-        {
-            return FindMethod(GetType(), name, argc) != null;
-        }
+        internal bool HasMessage(string name, int argc = 0) => FindMethod(GetType(), name, argc) != null;
 
         // Sends a message; an exception is logged as the engine does, and the frame goes on.
         internal object Send(string name, params object[] args)
@@ -158,10 +155,7 @@ namespace UnityEngine
             }
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            InvokeRepeating(methodName, time, 0f);
-        }
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
@@ -177,30 +171,19 @@ namespace UnityEngine
             });
         }
 
-        public void CancelInvoke()
-        {
-            FrameDriver.invokes.RemoveAll(i => i.owner == this);
-        }
+        public void CancelInvoke() { FrameDriver.invokes.RemoveAll(i => i.owner == this); }
 
         public void CancelInvoke(string methodName)
         {
             FrameDriver.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
 
-        public bool IsInvoking()
-        {
-            return FrameDriver.invokes.Exists(i => i.owner == this);
-        }
+        public bool IsInvoking() => FrameDriver.invokes.Exists(i => i.owner == this);
 
         public bool IsInvoking(string methodName)
-        {
-            return FrameDriver.invokes.Exists(i => i.owner == this && i.method == methodName);
-        }
+            => FrameDriver.invokes.Exists(i => i.owner == this && i.method == methodName);
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
+        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction
@@ -211,10 +194,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
@@ -226,8 +206,8 @@ namespace UnityEngine
         internal bool doneRaw;
         internal int readyFrame = -1;
 
-        public bool isDone { get { return doneRaw || (readyFrame >= 0 && Time.frameCount >= readyFrame); } }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        public bool isDone => doneRaw || (readyFrame >= 0 && Time.frameCount >= readyFrame);
+        public float progress => isDone ? 1f : 0f;
 
         // An operation that completes on the next frame step.
         internal AsyncOperation NextFrame()
@@ -254,6 +234,7 @@ namespace UnityEngine
         internal Wait wait;
         internal double resumeAt;
         internal Func<bool> ready;
+        internal Coroutine waitingOn;
         internal int lastFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -279,6 +260,19 @@ namespace UnityEngine
                     return ready();
                 default:
                     return false;
+            }
+        }
+
+        // A routine waiting on this one goes on at once in the same frame, as in the engine.
+        void ResumeWaiters()
+        {
+            foreach (Coroutine co in FrameDriver.coroutines.ToArray())
+            {
+                if (co.waitingOn == this && !co.done && !co.owner.destroyed)
+                {
+                    co.waitingOn = null;
+                    co.Advance();
+                }
             }
         }
 
@@ -310,11 +304,13 @@ namespace UnityEngine
                     if (stack.Count == 0)
                     {
                         done = true;
+                        ResumeWaiters();
                     }
                     continue;
                 }
                 object current = top.Current;
                 ready = null;
+                waitingOn = null;
                 switch (current)
                 {
                     case WaitForSeconds w:
@@ -327,6 +323,7 @@ namespace UnityEngine
                     case Coroutine c:
                         wait = Wait.Until;
                         ready = () => c.done;
+                        waitingOn = c;
                         return;
                     case AsyncOperation op:
                         wait = Wait.Until;

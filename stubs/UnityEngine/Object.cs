@@ -19,12 +19,9 @@ namespace UnityEngine
             set { objName = value ?? ""; }
         }
 
-        internal bool Alive { get { return !destroyed; } }
+        internal bool Alive => !destroyed;
 
-        public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)
         {
@@ -99,15 +96,9 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
 
-        public static bool operator !=(Object a, Object b)
-        {
-            return !(a == b);
-        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o)
-        {
-            return !(o is null) && !o.destroyed;
-        }
+        public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
         public override bool Equals(object other)
         {
@@ -118,15 +109,9 @@ namespace UnityEngine
             return ReferenceEquals(this, other);
         }
 
-        public override int GetHashCode()
-        {
-            return id;
-        }
+        public override int GetHashCode() => id;
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
+        public override string ToString() => name + " (" + GetType().FullName + ")";
     }
 
     // Deep copy of a GameObject tree for Instantiate.
@@ -153,7 +138,6 @@ namespace UnityEngine
                     CopyFields(oc, (Component)pair.Value, map);
                 }
             }
-            FrameDriver.Register(root);
             if (root.activeInHierarchy)
             {
                 root.SendActivation(true, true);
@@ -164,6 +148,7 @@ namespace UnityEngine
         static GameObject CopyObjects(GameObject o, Dictionary<Object, Object> map)
         {
             GameObject c = new GameObject(o.name, false);
+            FrameDriver.Register(c);
             map[o] = c;
             c.activeSelfRaw = o.activeSelf;
             c.tag = o.tag;
@@ -217,9 +202,7 @@ namespace UnityEngine
         }
 
         static object Remap(object v, Dictionary<Object, Object> map)
-        {
-            return v is Object o && map.TryGetValue(o, out Object m) ? m : v;
-        }
+            => v is Object o && map.TryGetValue(o, out Object m) ? m : v;
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
@@ -268,9 +251,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class AddComponentMenuAttribute : Attribute
     {
-        public AddComponentMenuAttribute(string menuName)
-        {
-        }
+        public AddComponentMenuAttribute(string menuName) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
@@ -291,9 +272,6 @@ namespace UnityEngine
     {
         public Type m_Type0;
 
-        public RequireComponentAttribute(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
+        public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 }

@@ -21,10 +21,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        internal override void Added()
-        {
-            size = ((RectTransform)transform).sizeDelta;
-        }
+        internal override void Added() { size = ((RectTransform)transform).sizeDelta; }
 
         public Vector2 size { get; set; }
 
@@ -63,15 +60,10 @@ namespace UnityEngine
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        internal static void ResetState()
-        {
-            touching.Clear();
-        }
+        internal static void ResetState() { touching.Clear(); }
 
         static bool Live(Collider2D c)
-        {
-            return !c.destroyed && c.enabledRaw && c.gameObject.activeInHierarchy && !c.gameObject.AssetTree;
-        }
+            => !c.destroyed && c.enabledRaw && c.gameObject.activeInHierarchy && !c.gameObject.AssetTree;
 
         internal static void Contacts()
         {

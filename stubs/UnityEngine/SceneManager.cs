@@ -11,13 +11,10 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal Scene(string name)
-        {
-            this.name = name;
-        }
+        internal Scene(string name) { this.name = name; }
 
         public string name { get; }
-        public bool isLoaded { get { return name != null; } }
+        public bool isLoaded => name != null;
     }
 
     public static class SceneManager
@@ -54,16 +51,10 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static Scene GetActiveScene()
-        {
-            return active;
-        }
+        public static Scene GetActiveScene() => active;
 
         // At the end of the current frame, or at once when called outside a frame.
-        public static void LoadScene(string sceneName)
-        {
-            FrameDriver.LoadScene(sceneName, null);
-        }
+        public static void LoadScene(string sceneName) { FrameDriver.LoadScene(sceneName, null); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {

@@ -13,9 +13,7 @@ namespace UnityEngine
         internal Vector3 localEulerRaw;
         Vector3 scale = Vector3.one;
 
-        internal Transform()
-        {
-        }
+        internal Transform() { }
 
         public Transform parent
         {
@@ -23,7 +21,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount { get { return children.Count; } }
+        public int childCount => children.Count;
 
         public Transform GetChild(int index)
         {
@@ -34,10 +32,7 @@ namespace UnityEngine
             return children[index];
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Transform Find(string path)
         {
@@ -66,15 +61,9 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string path)
-        {
-            return Find(path);
-        }
+        public Transform FindChild(string path) => Find(path);
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
+        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -107,10 +96,7 @@ namespace UnityEngine
             }
         }
 
-        static float Div(float a, float b)
-        {
-            return Math.Abs(b) < 1e-12f ? a : a / b;
-        }
+        static float Div(float a, float b) => Math.Abs(b) < 1e-12f ? a : a / b;
 
         public int GetSiblingIndex()
         {
@@ -132,15 +118,9 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public Vector3 localPosition
         {
@@ -161,11 +141,9 @@ namespace UnityEngine
         }
 
         internal static Vector3 Normalize(Vector3 e)
-        {
-            return new Vector3(Mathf.Repeat(e.x, 360f), Mathf.Repeat(e.y, 360f), Mathf.Repeat(e.z, 360f));
-        }
+            => new Vector3(Mathf.Repeat(e.x, 360f), Mathf.Repeat(e.y, 360f), Mathf.Repeat(e.z, 360f));
 
-        bool FlatRotation { get { return localEulerRaw.x == 0f && localEulerRaw.y == 0f; } }
+        bool FlatRotation => localEulerRaw.x == 0f && localEulerRaw.y == 0f;
 
         internal Quaternion localRotationInternal
         {
@@ -296,9 +274,7 @@ namespace UnityEngine
     {
         public delegate void ReapplyDrivenProperties(RectTransform driven);
 
-        internal RectTransform()
-        {
-        }
+        internal RectTransform() { }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
