@@ -4,6 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// An image whose sprite is loaded from the resource path set in url.
 /// </summary>
+[RequireComponent(typeof(Image))]
 public class DynamicAsset : MonoBehaviour
 {
     string _url;
