@@ -16,13 +16,12 @@ public class EatFoodMgr : MonoBehaviour, IBeginDragHandler, IDragHandler
     /// <summary>Set once the picture is in place; erasing only counts while it is set.</summary>
     [System.NonSerialized]
     public bool _canEat;
-    /// <summary>The eaten share at which the food counts as eaten.</summary>
+    /// <summary>The eaten share at which the food counts as eaten (the steps compare Progress with it).</summary>
     [System.NonSerialized]
     public float eatOverValue = 0.1f;
 
     Vector2 _boxCenter;
     Vector2 _boxSize = new Vector2(float.MaxValue, float.MaxValue);
-    bool _eatOver;
 
     void Awake()
     {
@@ -47,7 +46,6 @@ public class EatFoodMgr : MonoBehaviour, IBeginDragHandler, IDragHandler
         paint.ShowScribbleComplete();
         paint.gameObject.SetActive(true);
         checkEatOver.SetDataByTexture(shot, paint.penTex, paint.brushScale, 10);
-        _eatOver = false;
         yield return null;
         _canEat = true;
     }
@@ -71,10 +69,5 @@ public class EatFoodMgr : MonoBehaviour, IBeginDragHandler, IDragHandler
             return;
         paint.Drawing(screenPos, Camera.main, true);
         checkEatOver.Drawing(screenPos, Camera.main);
-        if (!_eatOver && checkEatOver.Progress >= eatOverValue)
-        {
-            _eatOver = true;
-            MusicMgr.PlayRandM(MusicMgr.randAudio);
-        }
     }
 }

@@ -42,7 +42,6 @@ public class EatTests
         Assert.InRange(p, 0.01f, 0.05f);
         Assert.Equal(0f, layer.GetPixel(400, 300).a);
         Assert.Equal(1f, layer.GetPixel(400, 360).a);
-        Assert.Contains(FrameDriver.PlayedClips, c => MusicMgr.randAudio.Any(a => c == "LANVORO1081/Sound/OnceM/" + a));
 
         Scene.Drag(eat.gameObject, new Vector3(500, 250, 0));
         Assert.True(eat.checkEatOver.Progress > p);
@@ -63,6 +62,5 @@ public class EatTests
         eat.transform.position = new Vector3(300, 300, 0);
         Scene.Drag(eat.gameObject, new Vector3(400, 300, 0));
         Assert.Equal(0f, eat.checkEatOver.Progress);
-        Assert.Empty(FrameDriver.PlayedClips);
     }
 }
