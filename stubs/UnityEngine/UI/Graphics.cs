@@ -88,6 +88,10 @@ namespace UnityEngine.UI
     {
     }
 
+    public class Shadow : BaseMeshEffect
+    {
+    }
+
     public class CanvasScaler : UIBehaviour
     {
     }
