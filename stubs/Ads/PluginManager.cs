@@ -7,6 +7,7 @@ public class PluginManager
 {
     private static PluginManager instance;
     private Action<string, int, bool> rewardCallback;
+    private Action<bool> interstitialCallback;
     private bool adRemovedByIAP;
 
     static PluginManager()
@@ -56,16 +57,10 @@ public class PluginManager
         return false;
     }
 
-    /// <summary>Shows nothing: calls back false on a later frame.</summary>
+    /// <summary>Shows nothing and calls nothing: the callback is kept for ReportInterstitialShown.</summary>
     public void ShowInterstitialRewardAd(Action<bool> callback)
     {
-        FramePump.NextFrame(delegate
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        });
+        interstitialCallback = callback;
     }
 
     // ---- the stand-in's own controls, for tests ----
@@ -73,6 +68,17 @@ public class PluginManager
     public void SetAdRemovedByIAP(bool removed)
     {
         adRemovedByIAP = removed;
+    }
+
+    /// <summary>Reports the interstitial as shown (true) to the callback last handed in (once).</summary>
+    public void ReportInterstitialShown()
+    {
+        Action<bool> callback = interstitialCallback;
+        interstitialCallback = null;
+        if (callback != null)
+        {
+            callback(true);
+        }
     }
 
     /// <summary>Raises a (not skipped) reward to the callback last handed in (once) and to OnAdsRewardHandler.</summary>
