@@ -1,4 +1,4 @@
-// Stand-in for the publisher's ad SDK (PluginManager): no ad is ever ready or shown; a test reports rewards itself.
+// Stand-in for the publisher's ad SDK (PluginManager): no ad is ever ready or shown; a test reports rewards and shown interstitials itself.
 using System;
 using StandIns;
 using UnityEngine;
