@@ -141,7 +141,7 @@ public class OnoonStep5 : MonoBehaviour
         {
             // The protected call takes a 6 s argument, so the loop that runs every 0.8 s does not
             // restart the same sound each time.
-            MusicMgr.PlayOnceMProtect("Freezer running", 6f);
+            StartCoroutine(MusicMgr.PlayOnceMProtect("Freezer running", 6f));
             yield return new WaitForSeconds(0.4f);
             s = "1/light1.png";
             potLight.url = _path + s;

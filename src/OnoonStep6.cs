@@ -148,6 +148,7 @@ public class OnoonStep6 : MonoBehaviour
             foods[i].transform.GetChild(0).gameObject.SetActive(true);
             OnionEat oe = foods[i].transform.GetChild(0).GetComponent<OnionEat>();
             oe.InitEatAgain();
+            oe.transform.parent = foods[i].transform.parent;
             foods[i].SetActive(true);
             // Clears the per-piece trigger flags; without this, OnOnionTrigger ignores every piece
             // in the second round.
