@@ -1,7 +1,7 @@
 // Replacement for the BestHTTP client (used by WWWRequest): enums and delegates.
 namespace BestHTTP
 {
-    public enum HTTPMethods
+    public enum HTTPMethods : byte
     {
         Get,
         Head,

@@ -1,6 +1,7 @@
 // Stand-in plumbing (no outside counterpart): runs the SDK stand-ins' callbacks on the main thread from FrameDriver.Tick.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 namespace StandIns
@@ -70,6 +71,22 @@ namespace StandIns
             {
                 action();
             }
+        }
+    }
+
+    /// <summary>The engine's main-thread context, current during FrameDriver.Step: work posted to it (WebClient events) runs at a later Tick.</summary>
+    internal sealed class MainThreadContext : SynchronizationContext
+    {
+        public static readonly MainThreadContext Instance = new MainThreadContext();
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            FramePump.Post(delegate { d(state); }, FramePump.Generation);
+        }
+
+        public override SynchronizationContext CreateCopy()
+        {
+            return this;
         }
     }
 }

@@ -98,6 +98,8 @@ namespace UnityEngine
                 throw new InvalidOperationException("FrameDriver.Step called from inside a frame");
             }
             inStep = true;
+            System.Threading.SynchronizationContext outer = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(StandIns.MainThreadContext.Instance);
             try
             {
                 Time.frameCount++;
@@ -167,6 +169,7 @@ namespace UnityEngine
             finally
             {
                 inStep = false;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(outer);
             }
         }
 
