@@ -1,10 +1,8 @@
-// Stand-in for the tolua runtime (C# side of the Lua binding): script loading, LuaLooper, LuaCoroutine, LuaBinder.
+// Stand-in for the tolua runtime (C# side of the Lua binding): script loading, LuaLooper, LuaCoroutine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using KeraLua;
 using UnityEngine;
 
@@ -231,40 +229,6 @@ function Yield(o) return yield(o) end
 
             public void Reset()
             {
-            }
-        }
-    }
-
-    // Registers the generated-style wraps of the loaded assemblies: each class named *Wrap with a static
-    // Register(LuaState) (ManualWrap excepted, the game calls it itself).
-    public static class LuaBinder
-    {
-        public static void Bind(LuaState L)
-        {
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                string an = asm.GetName().Name;
-                if (asm.IsDynamic || an.StartsWith("System") || an.StartsWith("Microsoft") || an.StartsWith("xunit") || an == "Stubs" || an == "KeraLua")
-                {
-                    continue;
-                }
-                Type[] types;
-                try
-                {
-                    types = asm.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(t => t != null).ToArray();
-                }
-                foreach (Type t in types.Where(t => t.Name.EndsWith("Wrap") && t.Name != "ManualWrap").OrderBy(t => t.FullName))
-                {
-                    MethodInfo m = t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(LuaState) }, null);
-                    if (m != null)
-                    {
-                        m.Invoke(null, new object[] { L });
-                    }
-                }
             }
         }
     }

@@ -128,6 +128,18 @@ namespace UnityEngine
             }
         }
 
+        // Calls the named method with value on each MonoBehaviour of the object (what the phone side's messages use).
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !mb.destroyed)
+                {
+                    mb.Send(methodName, value);
+                }
+            }
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

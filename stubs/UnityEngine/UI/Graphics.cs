@@ -22,11 +22,14 @@ namespace UnityEngine.UI
         // The canvas renderer's alpha that CrossFadeAlpha tweens (it multiplies the color's alpha when drawn).
         internal float crossFadeAlpha = 1f;
 
+        public CanvasRenderer canvasRenderer { get { return new CanvasRenderer(this); } }
+
         // Fades the renderer alpha linearly to alpha over duration seconds; a new fade replaces a running one.
+        // A fade no longer than the frame ends at once, as the engine's first tween step does.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             TweenRunner.Kill(m_CrossFadeKey, false);
-            if (duration <= 0f)
+            if (duration <= 0f || duration <= Time.unscaledDeltaTime)
             {
                 crossFadeAlpha = alpha;
                 return;
@@ -40,6 +43,22 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize()
         {
+        }
+    }
+
+    // The renderer of a UI element: here only the alpha that Graphic.CrossFadeAlpha fades.
+    public sealed class CanvasRenderer
+    {
+        readonly Graphic graphic;
+
+        internal CanvasRenderer(Graphic graphic)
+        {
+            this.graphic = graphic;
+        }
+
+        public float GetAlpha()
+        {
+            return graphic.crossFadeAlpha;
         }
     }
 
