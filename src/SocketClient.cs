@@ -98,7 +98,7 @@ public class SocketClient
         lock (mConnLock)
         {
             System.Threading.Monitor.Wait(mConnLock, 10000);
-            if (!client.Connected && ConnectionStatus < 0)
+            if (client != null && !client.Connected && ConnectionStatus < 0)
             {
                 OnDisconnected(SOCKET_DISCONNECT, new TimeoutException("Socket Connect Timeout."));
             }

@@ -56,9 +56,9 @@ namespace LuaFramework
                 Util.LogError("------- Cnt:" + TimeCnt.timeCnt);
                 if (TimeCnt.timeCnt > 5.2f)
                 {
-                    MessageCenter.Call(onComplete, this);
                     tdf.isComplete = true;
                     tdf.error = "time out";
+                    MessageCenter.Call(onComplete, tdf);
                     tdf.client.CancelAsync();
                     tdf.client.Dispose();
                     MessageCenter.Call(onProgress, "neterror");
