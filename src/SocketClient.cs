@@ -265,15 +265,16 @@ public class SocketClient
             onReadAsyncResult = null;
         }
 
-        if (client != null)
+        TcpClient c = client;   // the read callback that closing the stream wakes closes too
+        client = null;
+        if (c != null)
         {
-            if (client.Connected)
+            if (c.Connected)
             {
-                if (client.GetStream() != null) client.GetStream().Close();
-                if (client.Client.Connected) client.Client.Shutdown(SocketShutdown.Both);
-                client.Close();
+                if (c.GetStream() != null) c.GetStream().Close();
+                if (c.Client.Connected) c.Client.Shutdown(SocketShutdown.Both);
+                c.Close();
             }
-            client = null;
         }
     }
 
