@@ -653,6 +653,7 @@ namespace LuaFramework {
                 if (bundle != null)
                 {
                     ResourceManager.AddBundle(fileName, bundle, md5Str, true);
+                    mdBdNameList.Add(fileName);
                     Util.Log("ModuleExtractFile = " + fileName);
                 }
             }
