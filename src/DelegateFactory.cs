@@ -55,6 +55,10 @@ public static class DelegateFactory
 
         dict.Add(typeof(System.Action), new DelegateValue(System_Action));
 
+        dict.Add(typeof(System.Action<float, long, long>), new DelegateValue(System_Action_float_long_long));
+
+        dict.Add(typeof(System.Action<byte[]>), new DelegateValue(System_Action_bytes));
+
         // The key is the CSFunction delegate type while the value is the factory method of the
         // same name; method-group conversion resolves the method here.
         dict.Add(typeof(CSFunction), new DelegateValue(CSFunction));
@@ -296,6 +300,36 @@ public static class DelegateFactory
         {
             System_Action_Event target = new System_Action_Event(func);
             System.Action d = target.Call;
+            return d;
+        }
+    }
+
+    public static Delegate System_Action_float_long_long(LuaInterface.LuaFunction func)
+    {
+        if (func == null)
+        {
+            System.Action<float, long, long> fd = (float param0, long param1, long param2) => { };
+            return fd;
+        }
+        else
+        {
+            System_Action_float_long_long_Event target = new System_Action_float_long_long_Event(func);
+            System.Action<float, long, long> d = target.Call;
+            return d;
+        }
+    }
+
+    public static Delegate System_Action_bytes(LuaInterface.LuaFunction func)
+    {
+        if (func == null)
+        {
+            System.Action<byte[]> fd = (byte[] param0) => { };
+            return fd;
+        }
+        else
+        {
+            System_Action_bytes_Event target = new System_Action_bytes_Event(func);
+            System.Action<byte[]> d = target.Call;
             return d;
         }
     }
@@ -737,6 +771,34 @@ public static class DelegateFactory
         public void Call()
         {
             func.Call();
+        }
+    }
+
+    class System_Action_float_long_long_Event : LuaInterface.LuaDelegate
+    {
+        public System_Action_float_long_long_Event(LuaInterface.LuaFunction func) : base(func) { }
+
+        public void Call(float param0, long param1, long param2)
+        {
+            func.BeginPCall();
+            func.Push(param0);
+            func.Push(param1);
+            func.Push(param2);
+            func.PCall();
+            func.EndPCall();
+        }
+    }
+
+    class System_Action_bytes_Event : LuaInterface.LuaDelegate
+    {
+        public System_Action_bytes_Event(LuaInterface.LuaFunction func) : base(func) { }
+
+        public void Call(byte[] param0)
+        {
+            func.BeginPCall();
+            func.Push(param0);
+            func.PCall();
+            func.EndPCall();
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -76,6 +77,23 @@ public sealed class WebServer : IDisposable
     {
         listener.Close();
     }
+
+    /// <summary>Frames (each followed by MessageCenter.DealMessage, as Main.Update does) paced by real time, so that the
+    /// game's time-outs count real seconds, until done or the given seconds.</summary>
+    public static bool Wait(Func<bool> done, double seconds = 10)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0;
+        while (!done() && clock.Elapsed.TotalSeconds < seconds)
+        {
+            Thread.Sleep(5);
+            double now = clock.Elapsed.TotalSeconds;
+            FrameDriver.Step((float)Math.Min(now - last, 0.1));
+            last = now;
+            MessageCenter.DealMessage();
+        }
+        return done();
+    }
 }
 
 /// <summary>ThreadManager.DownloadFile / ThreadDownloadFile against the test server.</summary>
@@ -101,14 +119,14 @@ public class DownloadTests
         using WebServer web = new WebServer();
         web.Files["/pack/a.u3d"] = Data;
         var (done, progress, path) = Download(web, "pack/a.u3d");
-        Assert.True(SocketTests.Wait(() => done.Count > 0));
+        Assert.True(WebServer.Wait(() => done.Count > 0));
         ThreadDownloadFile file = (ThreadDownloadFile)done[0][0];
         Assert.Null(file.error);
         Assert.Equal(Data, File.ReadAllBytes(path));
         Assert.False(File.Exists(path + ".data"));
         Assert.Equal(new object[] { 100, (long)Data.Length }, progress.Last());
         Assert.True(progress.Select(p => (int)p[0]).SequenceEqual(progress.Select(p => (int)p[0]).OrderBy(p => p).Distinct()));
-        Assert.True(SocketTests.Wait(() => file.isComplete));
+        Assert.True(WebServer.Wait(() => file.isComplete));
     }
 
     [Fact]
@@ -116,7 +134,7 @@ public class DownloadTests
     {
         using WebServer web = new WebServer();
         var (done, progress, path) = Download(web, "pack/none.u3d");
-        Assert.True(SocketTests.Wait(() => done.Count > 0));
+        Assert.True(WebServer.Wait(() => done.Count > 0));
         Assert.Contains("404", ((ThreadDownloadFile)done[0][0]).error);
         Assert.Equal("neterror", progress.Last()[0]);
         Assert.False(File.Exists(path));
@@ -127,7 +145,7 @@ public class DownloadTests
     {
         using WebServer web = new WebServer();
         var (done, progress, path) = Download(web, "stall");
-        Assert.True(SocketTests.Wait(() => progress.Count > 0));   // half the file came, then nothing
+        Assert.True(WebServer.Wait(() => progress.Count > 0));   // half the file came, then nothing
         Assert.Equal(50, progress[0][0]);
         FrameDriver.Run(5f, 0.1f);
         Assert.Empty(done);

@@ -1,4 +1,9 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text;
+using LuaFramework;
 using UnityEngine;
 using Xunit;
 
@@ -14,5 +19,76 @@ public class HttpTests
         Assert.Equal(1, UtilPing.GetPing("127.0.0.1"));   // the loopback answered in 1 ms
         Assert.Equal(-1, UtilPing.GetPing("127.0.0.1"));  // no frame ran: the last ping is not done
         Assert.Equal(1, UtilPing.GetNetworkType());         // the stand-in's network is a LAN
+    }
+
+    [Fact]
+    public void UtilResolvesLocalhostAndSeesTheNetwork()
+    {
+        IPAddress ip;
+        Assert.True(Util.ParseIpFromHost("localhost", out ip));
+        Assert.True(IPAddress.IsLoopback(ip));
+        Assert.False(Util.ParseIpFromHost("no-such-host.invalid", out ip));
+        Assert.True(Util.NetAvailable);
+        Assert.True(Util.IsWifi);
+    }
+
+    static readonly byte[] Big = Enumerable.Range(0, 120000).Select(i => (byte)(i * 13)).ToArray();
+
+    /// <summary>Runs a Lua chunk with URL and DIR set, frames until its global "done()" is true, then gives the values of result as text.</summary>
+    static string Lua(WebServer web, string chunk, string result)
+    {
+        Lobby.Lua.DoString("URL, DIR = '" + web.Url + "', '" + Util.dataPath + "'\n" + chunk);
+        Assert.True(WebServer.Wait(() => (bool)Lobby.Lua.DoString("return done()")[0]));
+        return (string)Lobby.Lua.DoString("local t = table.pack(" + result + ") for i = 1, t.n do t[i] = tostring(t[i]) end return table.concat(t, ' ')")[0];
+    }
+
+    [Fact]
+    public void WWWRequestFromLuaGetsPostsAndReportsA404()
+    {
+        Lobby.Start();
+        using WebServer web = new WebServer();
+        web.Files["/hello.txt"] = Encoding.UTF8.GetBytes("hello");
+        string r = Lua(web, @"
+            local W = LuaFramework.WWWRequest
+            get, safe, post, missing = W.New(URL .. 'hello.txt'), W.WWWSafe(URL .. 'hello.txt'), W.WWWSafe(URL .. 'hello.txt', 'a=1'), W.New(URL .. 'none')
+            function done() return get.isDone and safe.isDone and post.isDone and missing.isDone end",
+            "get.text, get.statusCode, get.error, get.progress, safe.text, post.text, missing.error, missing.statusCode, missing.isDone");
+        Assert.Equal("hello 200 nil 1.0 hello hello 状态码：404 404 true", r);
+        Assert.Equal("a=1", Encoding.UTF8.GetString(web.Posted));
+        Assert.Equal(new[] { "GET /hello.txt", "GET /hello.txt", "GET /none", "POST /hello.txt" }, web.Requests.OrderBy(q => q));
+    }
+
+    [Fact]
+    public void WWWRequestFromLuaDownloadsToAFileResumesAndUploads()
+    {
+        Lobby.Start();
+        using WebServer web = new WebServer();
+        web.Files["/big.bin"] = Big;
+        web.Files["/up"] = Encoding.UTF8.GetBytes("ok");
+        File.WriteAllBytes(Util.dataPath + "up.bin", Big.Take(1000).ToArray());
+        string r = Lua(web, @"
+            local W = LuaFramework.WWWRequest
+            local f = io.open(DIR .. 'big.bin', 'wb')
+            dl = W.Download(URL .. 'big.bin', function(p, now, total) dlp = {p, now, total} end, function(bytes) f:write(bytes) end, 0)
+            rs = W.Download(URL .. 'big.bin', function(p, now, total) rsp = {p, now, total} end, function(bytes) rsn = (rsn or 0) + #bytes end, 100000)
+            up = W.Upload(URL .. 'up', DIR .. 'up.bin', function(p, now, total) upp = {p, now, total} end)
+            function done() if dl.isDone and f then f:close() f = nil end return dl.isDone and rs.isDone and up.isDone end",
+            "dlp[1], dlp[2], dlp[3], dl.error, rsp[1], rsp[2], rsp[3], rsn, upp[1], upp[3], up.text");
+        Assert.Equal("1.0 120000 120000 nil 1.0 120000 120000 20000 1.0 1000 ok", r);
+        Assert.Equal(Big, File.ReadAllBytes(Util.dataPath + "big.bin"));
+        Assert.Equal(Big.Take(1000), web.Posted);
+    }
+
+    [Fact]
+    public void LuaFunctionsBecomeWWWRequestDelegatesThroughDelegateFactory()
+    {
+        Lobby.Start();
+        using WebServer web = new WebServer();
+        File.WriteAllBytes(Util.dataPath + "up.bin", new byte[] { 1, 2, 3 });
+        string r = Lua(web, @"
+            up = LuaFramework.WWWRequest.New(URL .. 'up', DIR .. 'up.bin', nil, function(p, now, total) upp = {p, now, total} end)
+            function done() return up.isDone end",
+            "upp[1], upp[2], upp[3]");
+        Assert.Equal("1.0 3 3", r);
     }
 }

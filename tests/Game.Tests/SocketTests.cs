@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -21,19 +20,6 @@ public class SocketTests
     static SocketTests()
     {
         MessageCenter.Register("Socket", new MessageFunc(args => socketMessages.Add(args)));
-    }
-
-    /// <summary>Frames (with DealMessage) while real time passes, until done or a few seconds.</summary>
-    public static bool Wait(Func<bool> done, double seconds = 5)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < seconds)
-        {
-            FrameDriver.Step();
-            MessageCenter.DealMessage();
-            Thread.Sleep(5);
-        }
-        return done();
     }
 
     static byte[] Read(NetworkStream s, int n)
@@ -72,7 +58,7 @@ public class SocketTests
         client.Connect("127.0.0.1", port);
         TcpClient peer = server.AcceptTcpClient();
         NetworkStream s = peer.GetStream();
-        Assert.True(Wait(() => Commands(client).Contains(-1)));
+        Assert.True(WebServer.Wait(() => Commands(client).Contains(-1)));
 
         client.Send(1001, new LuaByteBuffer(new byte[] { 9, 8 }), 2, 7);
         Assert.Equal(new byte[] { 13, 0, 0, 0, 2, 7, 0, 0, 0, 0, 0, 0, 0, 0xE9, 0x03, 9, 8 }, Read(s, 17));
@@ -84,9 +70,9 @@ public class SocketTests
         s.Write(both, 0, both.Length);
         byte[] split = Frame(2003, new byte[] { 6, 7 });
         s.Write(split, 0, 6);
-        Assert.True(Wait(() => Commands(client).Contains(77)));
+        Assert.True(WebServer.Wait(() => Commands(client).Contains(77)));
         s.Write(split, 6, split.Length - 6);
-        Assert.True(Wait(() => Commands(client).Contains(2003)));
+        Assert.True(WebServer.Wait(() => Commands(client).Contains(2003)));
         object[][] got = socketMessages.Where(m => m[0] == client && (int)m[1] > 0).ToArray();
         Assert.Equal(new[] { 2002, 77, 2003 }, got.Select(m => (int)m[1]));
         Assert.Equal(new byte[] { 1, 2, 3 }, ((LuaByteBuffer)got[0][2]).buffer);
@@ -94,11 +80,11 @@ public class SocketTests
         Assert.Equal(new byte[] { 6, 7 }, ((LuaByteBuffer)got[2][2]).buffer);
 
         peer.Close();
-        Assert.True(Wait(() => Commands(client).Contains(-3)));   // the server closed: bytesRead < 1
+        Assert.True(WebServer.Wait(() => Commands(client).Contains(-3)));   // the server closed: bytesRead < 1
 
         client.ReConnect();
         TcpClient again = server.AcceptTcpClient();
-        Assert.True(Wait(() => Commands(client).Count(c => c == -1) == 2));
+        Assert.True(WebServer.Wait(() => Commands(client).Count(c => c == -1) == 2));
         client.Close();
         Assert.Equal(0, again.GetStream().Read(new byte[1], 0, 1));   // the client's Close ends the stream
         server.Stop();
@@ -114,7 +100,7 @@ public class SocketTests
         probe.Stop();
         SocketClient client = new SocketClient();
         client.Connect("127.0.0.1", port);
-        Assert.True(Wait(() => Commands(client).Length > 0));
+        Assert.True(WebServer.Wait(() => Commands(client).Length > 0));
         Assert.Equal(new[] { -2 }, Commands(client));
     }
 }

@@ -44,7 +44,7 @@ public class UpdateTests
         s.Flush();
         System.Threading.Thread.Sleep(20);
         s.Write(reply, 1, reply.Length - 1);
-        Assert.True(Lobby.RunUntil(() => Lobby.Logged("update 3 7 1234"), 5));
+        Assert.True(WebServer.Wait(() => Lobby.Logged("update 3 7 1234")));
 
         ConnectUpdate silent = new ConnectUpdate();
         silent.ConnectUpdateServer("127.0.0.1", port, 5, 2);
@@ -53,7 +53,7 @@ public class UpdateTests
         Assert.True(Lobby.Logged("update timeout"));
         reply = Version(new ReqFullVersion { lBigVersion = 9, lVersion = 9, lVersionSize = 9 });
         s2.Write(reply, 0, reply.Length);   // too late: dropped
-        Lobby.RunUntil(() => false, 0.3);
+        WebServer.Wait(() => false, 0.3);
         Assert.DoesNotContain(FrameDriver.Logs, l => l.EndsWith("update 9 9 9"));
         server.Stop();
     }
@@ -98,10 +98,10 @@ public class UpdateTests
         GameManager.DownloadGameModule("poker", version, web.Url, Lobby.Lua.GetFunction("onModule"));
         if (confirm)
         {
-            Assert.True(Lobby.RunUntil(() => main.isShowMsgBox, 5));
+            Assert.True(WebServer.Wait(() => main.isShowMsgBox));
             main.transform.Find("msgBox/ok").GetComponent<Button>().onClick.Invoke();
         }
-        Assert.True(Lobby.RunUntil(() => Calls().LastOrDefault() == end, 5), string.Join(",", Calls()));
+        Assert.True(WebServer.Wait(() => Calls().LastOrDefault() == end), string.Join(",", Calls()));
     }
 
     [Fact]
