@@ -7,7 +7,7 @@ using LuaFramework;
 using UnityEngine;
 using Xunit;
 
-/// <summary>UtilPing, the network checks and the HTTP jobs of the lobby client.</summary>
+/// <summary>UtilPing, the network checks, the HTTP jobs (WWWRequest from Lua) and BaiduUtil's location of the lobby client.</summary>
 public class HttpTests
 {
     [Fact]
@@ -90,5 +90,27 @@ public class HttpTests
             function done() return up.isDone end",
             "upp[1], upp[2], upp[3]");
         Assert.Equal("1.0 3 3", r);
+    }
+
+    [Fact]
+    public void GetGPSHandsTheDevicesLocationToLuaAndTheDistanceIsTheGreatCircle()
+    {
+        Lobby.Start();
+        Lobby.Lua.DoString(@"BaiduMapWeb = { OnPhoneLocationResponseResult = function(lat, lng, err)
+            LuaFramework.Util.Log('gps [' .. lat .. '] [' .. lng .. '] ' .. err) end }");
+        BaiduUtil baidu = Scene.Build<BaiduUtil>("Baidu");
+        FrameDriver.LocationEnabled = false;
+        baidu.GetGPS();
+        FrameDriver.Step();
+        Assert.True(Lobby.Logged("gps [] [] LocationServiceDisable"));
+        FrameDriver.LocationEnabled = true;
+        FrameDriver.Location = new LocationInfo(31.5f, 121.25f);
+        baidu.GetGPS();
+        FrameDriver.Step();
+        Assert.True(Lobby.Logged("gps [31.5] [121.25] Success"));
+
+        Assert.Equal(111319.49, baidu.LantitudeLongitudeDist(0, 0, 1, 0), 2);   // a degree on the equator
+        double a = Math.Pow(Math.Sin(Math.PI / 360), 2) + Math.Pow(Math.Cos(Math.PI / 360) * Math.Sin(Math.PI / 360), 2);
+        Assert.Equal(2 * 6378137.0 * Math.Asin(Math.Sqrt(a)), baidu.LantitudeLongitudeDist(-0.5, -0.5, 0.5, 0.5), 1);
     }
 }
