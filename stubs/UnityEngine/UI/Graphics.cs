@@ -25,11 +25,10 @@ namespace UnityEngine.UI
         public CanvasRenderer canvasRenderer { get { return new CanvasRenderer(this); } }
 
         // Fades the renderer alpha linearly to alpha over duration seconds; a new fade replaces a running one.
-        // A fade no longer than the frame ends at once, as the engine's first tween step does.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             TweenRunner.Kill(m_CrossFadeKey, false);
-            if (duration <= 0f || duration <= Time.unscaledDeltaTime)
+            if (duration <= 0f)
             {
                 crossFadeAlpha = alpha;
                 return;
