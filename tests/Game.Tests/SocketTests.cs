@@ -84,6 +84,7 @@ public class SocketTests
 
         client.ReConnect();
         TcpClient again = server.AcceptTcpClient();
+        again.ReceiveTimeout = 5000;
         Assert.True(WebServer.Wait(() => Commands(client).Count(c => c == -1) == 2));
         client.Close();
         Assert.Equal(0, again.GetStream().Read(new byte[1], 0, 1));   // the client's Close ends the stream
