@@ -43,7 +43,7 @@ public class RunProgress : MonoBehaviour
     private string[] WARM_TIP = new string[3] { "温馨提示：上听后按听牌标示，可查看所胡牌及张数。" , "温馨提示：点击任务图标，显示/隐藏任务文字。" , "温馨提示：点击左上角功能按钮，有设置、分享、退出游戏功能。" };
 
     // 动画导圈
-    private Transform circles;
+    public Transform circles;
     private Coroutine coroutine;
 
     /// <summary>
@@ -70,6 +70,7 @@ public class RunProgress : MonoBehaviour
 
     private void OnRunProgressMessage(string state)
     {
+        msgText.text = state;
     }
 
     /// <summary>

@@ -161,6 +161,7 @@ namespace LuaFramework {
         void Awake()
         {
             inst = this;
+            ScaleToScreen();
             DontDestroyOnLoad(this.gameObject);
             if (Util.hasLog)
             {

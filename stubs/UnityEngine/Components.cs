@@ -137,6 +137,16 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
+        public bool playOnAwake { get; set; } = true;
+
+        // The object became active: a source set to play on awake plays its clip.
+        internal void Enabled()
+        {
+            if (playOnAwake && enabled && clip != null)
+            {
+                Play();
+            }
+        }
 
         public bool isPlaying
         {

@@ -54,6 +54,8 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> PlayedClips = new List<string>();
+        /// <summary>How many times Handheld.Vibrate has been called.</summary>
+        public static int Vibrations => Handheld.vibrations;
 
         /// <summary>Makes Input.GetKeyUp(key) true during the next frame only.</summary>
         public static void KeyUp(KeyCode key) { keysNext.Add(key); }

@@ -114,6 +114,10 @@ namespace UnityEngine
                         mb.BecameInactive();
                     }
                 }
+                else if (on && c is AudioSource audio)
+                {
+                    audio.Enabled();
+                }
             }
             foreach (Transform child in rectTransform.children.ToArray())
             {
@@ -207,6 +211,15 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
+        }
+
+        // Calls the named method (no arguments) on every MonoBehaviour of the object, as an animation event does.
+        public void SendMessage(string methodName)
+        {
+            foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
+            {
+                m.Send(methodName);
+            }
         }
 
         public T GetComponentInChildren<T>()

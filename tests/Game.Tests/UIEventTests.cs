@@ -8,12 +8,14 @@ using Xunit;
 /// <summary>A Lua chunk run in the test: its global rec(...) records each call's arguments.</summary>
 static class LuaRec
 {
-    static LuaState state;
+    static LuaState state, own;
 
-    public static LuaFunction Start()
+    /// <summary>Runs the chunk in the given state (the lobby's), or else in a new state of the test's own.</summary>
+    public static LuaFunction Start(LuaState on = null)
     {
-        state?.Dispose();
-        state = new LuaState();
+        own?.Dispose();
+        own = on == null ? new LuaState() : null;
+        state = on ?? own;
         state.DoString("calls = {} function rec(...) calls[#calls + 1] = {...} end");
         return state.GetFunction("rec");
     }
@@ -118,7 +120,7 @@ public class UIEventTests
     }
 
     [Fact]
-    public void ToggleListenerCallsLuaWhileEnabledAndLuaCallbackPassesTheState()
+    public void ToggleListenerLuaCallbackAndEmojiFilter()
     {
         Scene.Reset();
         LuaFunction rec = LuaRec.Start();
@@ -130,6 +132,12 @@ public class UIEventTests
         toggle.isOn = false;
         Assert.Single(LuaRec.Calls);
         Assert.Equal(new object[] { listener.gameObject, true }, LuaRec.Calls[0]);
+
+        EmojiFilter filter = Scene.Build<EmojiFilter>("filter");
+        Text shown = Scene.Build<Text>("Text", filter.input.transform);
+        filter.input.onValueChanged.AddListener(v => filter.OnInputChange());
+        filter.input.text = "hello";
+        Assert.Equal("hello", shown.text);
 
         LuaCallback callback = Scene.Build<LuaCallback>("callback");
         callback.Call("ignored");
