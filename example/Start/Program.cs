@@ -7,6 +7,7 @@ using LuaFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
 /// The start: does the engine's part for one of the two programs and prints the log.

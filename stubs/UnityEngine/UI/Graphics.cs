@@ -25,10 +25,11 @@ namespace UnityEngine.UI
         public CanvasRenderer canvasRenderer { get { return new CanvasRenderer(this); } }
 
         // Fades the renderer alpha linearly to alpha over duration seconds; a new fade replaces a running one.
+        // The engine takes the fade's first step (the last frame's time) at once, so a fade shorter than a frame ends at once.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             TweenRunner.Kill(m_CrossFadeKey, false);
-            if (duration <= 0f)
+            if (duration <= Time.unscaledDeltaTime)
             {
                 crossFadeAlpha = alpha;
                 return;
