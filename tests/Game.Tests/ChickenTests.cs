@@ -188,10 +188,9 @@ public class ChickenTests
         NextOpens(s, s.btnNext, 2, s.BtnEvent_Next);
     }
 
-    [Fact]
-    public void Step3ThreeEggsInTheBowlThenTheMixerFillsTheBar()
+    /// <summary>Step 3 with the bowl that takes the eggs ("egg") and the bowl to stir in ("plate").</summary>
+    static ChickenStep3 OpenStep3(out Transform eggTarget, out Transform plate)
     {
-        Transform eggTarget = null, plate = null;
         ChickenStep3 s = Open<ChickenStep3>(2, c =>
         {
             c.eggInBowl = Kids(c, "eggInBowl", 3, i => Vector2.zero);
@@ -205,16 +204,21 @@ public class ChickenTests
             Add<CheckTrigger>(c.dragMix);
             Collide(c.dragSpoon, new Vector2(-800, -300));
             Collide(c.dragMix, new Vector2(800, -300));
-            eggTarget = new GameObject("bowl").transform;
-            eggTarget.SetParent(c.transform, false);
-            Collide(eggTarget, new Vector2(-200, 100), "egg");
-            plate = new GameObject("plate").transform;
-            plate.SetParent(c.transform, false);
-            Collide(plate, new Vector2(0, -300), "plate");
+            Collide(Obj("bowl", c).transform, new Vector2(-200, 100), "egg");
+            Collide(Obj("plate", c).transform, new Vector2(0, -300), "plate");
             c.imgFill.fillAmount = 0.036f;
             Hide(c.btnNext, c.gan, c.loading, c.mixEgg);
             Hide(c.eggInBowl);
         });
+        eggTarget = s.transform.Find("bowl");
+        plate = s.transform.Find("plate");
+        return s;
+    }
+
+    [Fact]
+    public void Step3ThreeEggsInTheBowlThenTheMixerFillsTheBar()
+    {
+        ChickenStep3 s = OpenStep3(out Transform eggTarget, out Transform plate);
         FrameDriver.Run(1.3f);
         for (int i = 0; i < 3; i++)
         {
@@ -436,6 +440,76 @@ public class ChickenTests
         FrameDriver.Step();
         Assert.Equal("SelectPage", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain(FrameDriver.Logs, l => l.Contains("Exception"));
+    }
+
+    // The rules the steps rest on.
+
+    [Fact]
+    public void ShakingCountsOnlyRisesOfTheAcceleration()
+    {
+        ChickenStep4 s = Open<ChickenStep4>(3, c =>
+        {
+            Add<DynamicAsset>(c.eggInBowl);
+            c.outEgg = Kids(c, "outEgg", 3, i => Vector2.zero, typeof(Image));
+        });
+        FrameDriver.Run(3.4f);
+        FrameDriver.Acceleration = new Vector3(0f, 0.5f, 0f);
+        FrameDriver.Run(1f);
+        Assert.Equal(1 / 150f, s.fill.fillAmount, 5);
+        FrameDriver.Acceleration = new Vector3(-0.5f, -0.5f, 0f);
+        FrameDriver.Run(1f);
+        Assert.Equal(1 / 150f, s.fill.fillAmount, 5);
+        FrameDriver.Acceleration = new Vector3(0f, -0.4f, 0f);
+        FrameDriver.Step();
+        Assert.Equal(2 / 150f, s.fill.fillAmount, 5);
+    }
+
+    [Fact]
+    public void Step2EndsAtExactlyAHundredJoltsAlsoWhenTheyComeEveryFrame()
+    {
+        // The candidate: the coating's checks compare the count with ==. Each jolt starts a fog loop that checks the
+        // count at once, and the hundredth stops the counting, so the count cannot pass 100.
+        ChickenStep2 s = Open<ChickenStep2>(1, c =>
+        {
+            Add<DynamicAsset>(c.chicken);
+            Add<DynamicAsset>(c.potFlour);
+            Add<Image>(c.spoonFlour);
+            Hide(c.btnNext, c.loading.transform);
+        });
+        FrameDriver.Run(6.6f);
+        s.BtnEvent_Spoon();
+        FrameDriver.Run(3.5f);
+        for (int i = 1; i <= 120; i++)
+        {
+            FrameDriver.Acceleration = new Vector3(0.3f * i, 0f, 0f);
+            FrameDriver.Step();
+            Assert.Equal(i >= 100, !s.loading.activeSelf);
+        }
+        FrameDriver.Run(0.3f);
+        Assert.Equal(Art + "Step2/flour5.png", Url(s.potFlour));
+        Assert.Equal(Art + "Step2/chicken_chunk2.png", Url(s.chicken));
+        Assert.True(s.btnNext.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Step3TheSpoonStirsOnlyWhileItMovesInThePlateAndSendsTheMixerAway()
+    {
+        ChickenStep3 s = OpenStep3(out Transform eggTarget, out Transform plate);
+        FrameDriver.Step();
+        Scene.Drag(s.dragSpoon.gameObject, plate.position);
+        Assert.False(s.dragMix.enabled);
+        FrameDriver.Run(1.1f);
+        Assert.Equal(0.096f, s.imgFill.fillAmount, 5);
+        Assert.Equal(Art + "Step3/spoon2.png", Url(s.dragSpoon));
+        FrameDriver.Run(3f);
+        Assert.Equal(0.096f, s.imgFill.fillAmount, 5);
+        Scene.Drag(s.dragSpoon.gameObject, plate.position + new Vector3(30, 0, 0));
+        FrameDriver.Run(1f);
+        Assert.Equal(0.156f, s.imgFill.fillAmount, 5);
+        Scene.Drag(s.dragSpoon.gameObject, plate.position + new Vector3(300, 0, 0));
+        Assert.Equal(Art + "Step3/spoon1.png", Url(s.dragSpoon));
+        FrameDriver.Run(2f);
+        Assert.Equal(0.156f, s.imgFill.fillAmount, 5);
     }
 
     [Fact]
