@@ -90,7 +90,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: Starts, Updates, coroutines, Invokes, Tick, LateUpdates, triggers, end of frame, destroys, scene load.</summary>
+        /// <summary>One frame: Starts, Updates, coroutines, Invokes, Tick, LateUpdates, triggers, OnGUI, end of frame, destroys, scene load.</summary>
         public static void Step(float dt = 1f / 60f)
         {
             if (inStep)
@@ -135,6 +135,7 @@ namespace UnityEngine
                 RaiseEach(Tick);
                 SendToRunning("LateUpdate");
                 Triggers.Contacts();
+                SendToRunning("OnGUI");
                 foreach (Coroutine co in coroutines.ToArray())
                 {
                     if (!co.done && !co.owner.destroyed && co.wait == Coroutine.Wait.EndOfFrame)

@@ -1,0 +1,23 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The phone's own side: AndroidNative's battery and signal view, AndroidBehaviour, Client.</summary>
+public class PhoneTests
+{
+    [Fact]
+    public void AndroidNativeShowsBatteryAndWifiSignalAfterASecondAndEveryTenSeconds()
+    {
+        var n = Scene.New<AndroidNative>();
+        n._slider.value = 0.5f;
+        FrameDriver.Run(0.9f, 0.1f);
+        Assert.Equal("", n._butterryLevel.text);
+        FrameDriver.Run(0.2f, 0.1f);
+        // The phone stand-in answers 0 for the level and the state; the desktop is on a local network.
+        Assert.Equal("电量级别：0电量：0", n._butterryLevel.text);
+        Assert.Equal(0f, n._slider.value);
+        Assert.Equal("wifi：0格子数： 0", n._signalStrength.text);
+        n._signalStrength.text = "";
+        FrameDriver.Run(10f, 0.1f);
+        Assert.Equal("wifi：0格子数： 0", n._signalStrength.text);
+    }
+}
