@@ -9,5 +9,6 @@ public static class LuaBinder
     public static void Bind(LuaState L)
     {
         LuaFramework_UtilWrap.Register(L);
+        GameVoiceWrap.Register(L);
     }
 }

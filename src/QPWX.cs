@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using LuaFramework;
 
 /// <summary>
 ///  仅用于调用微信接口
