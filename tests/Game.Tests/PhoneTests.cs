@@ -20,4 +20,22 @@ public class PhoneTests
         FrameDriver.Run(10f, 0.1f);
         Assert.Equal("wifi：0格子数： 0", n._signalStrength.text);
     }
+
+    [Fact]
+    public void ClientAndQPWXCallThePhoneSideWithoutFailingOffThePhone()
+    {
+        var wx = Scene.New<QPWX>();
+        Client.Init();
+        Assert.Equal("", Client.GetDeviceIEMI());
+        Assert.Equal(0, Client.CheckHasInstallAPK("com.tencent.mm"));
+        Client.PhoneCall("10086");
+        Client.RequestWeixinPay("o1", "gold", 6f, "600", "", "", "b", "k");
+        Client.PushSetAlias("p7");
+        Client.GameVoiceInit();
+        // The phone stand-in gives no config: the parse fails and the app key is empty.
+        Assert.Equal("", Client.getGlobalConfig());
+        Assert.Contains(FrameDriver.Logs, l => l.Contains("解析异常"));
+        wx.Plugins();
+        Assert.Contains("[Log] 插件开始调用", FrameDriver.Logs);
+    }
 }
