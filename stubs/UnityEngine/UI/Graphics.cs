@@ -22,6 +22,8 @@ namespace UnityEngine.UI
         // The canvas renderer's alpha that CrossFadeAlpha tweens (it multiplies the color's alpha when drawn).
         internal float crossFadeAlpha = 1f;
 
+        public CanvasRenderer canvasRenderer { get { return new CanvasRenderer(this); } }
+
         // Fades the renderer alpha linearly to alpha over duration seconds; a new fade replaces a running one.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
@@ -40,6 +42,22 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize()
         {
+        }
+    }
+
+    // The renderer of a UI element: here only the alpha that Graphic.CrossFadeAlpha fades.
+    public sealed class CanvasRenderer
+    {
+        readonly Graphic graphic;
+
+        internal CanvasRenderer(Graphic graphic)
+        {
+            this.graphic = graphic;
+        }
+
+        public float GetAlpha()
+        {
+            return graphic.crossFadeAlpha;
         }
     }
 
