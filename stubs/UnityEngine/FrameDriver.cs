@@ -54,6 +54,8 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> PlayedClips = new List<string>();
+        /// <summary>How many times Handheld.Vibrate has been called.</summary>
+        public static int Vibrations => Handheld.vibrations;
 
         /// <summary>Makes Input.GetKeyUp(key) true during the next frame only.</summary>
         public static void KeyUp(KeyCode key) { keysNext.Add(key); }
@@ -90,7 +92,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: Starts, Updates, coroutines, Invokes, Tick, LateUpdates, triggers, end of frame, destroys, scene load.</summary>
+        /// <summary>One frame: Starts, Updates, coroutines, Invokes, Tick, LateUpdates, triggers, OnGUI, end of frame, destroys, scene load.</summary>
         public static void Step(float dt = 1f / 60f)
         {
             if (inStep)
@@ -135,6 +137,7 @@ namespace UnityEngine
                 RaiseEach(Tick);
                 SendToRunning("LateUpdate");
                 Triggers.Contacts();
+                SendToRunning("OnGUI");
                 foreach (Coroutine co in coroutines.ToArray())
                 {
                     if (!co.done && !co.owner.destroyed && co.wait == Coroutine.Wait.EndOfFrame)
