@@ -10,5 +10,6 @@ public static class LuaBinder
     {
         LuaFramework_UtilWrap.Register(L);
         LuaFramework_WWWRequestWrap.Register(L);
+        GameVoiceWrap.Register(L);
     }
 }
