@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using LuaFramework;
@@ -37,6 +39,9 @@ public static class Lobby
         LuaManager.inst = Fresh<LuaManager>();
         LuaManager.isStartOk = false;
         GameManager.inst = Fresh<GameManager>();
+        // A new process holds no bundles or assets from an earlier one.
+        foreach (FieldInfo f in typeof(ResourceManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            (f.GetValue(null) as IDictionary)?.Clear();
         Main main = Scene.Build<Main>("Main");
         UILayer layer = main.gameObject.AddComponent<UILayer>();
         layer.msgBox = new GameObject("msgBox").transform;
