@@ -10,8 +10,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// SocketClient and ConnectUpdate against TCP listeners on 127.0.0.1 inside the test. The "Socket" messages are
-/// handed over by MessageCenter.DealMessage, the main thread's call, while real time passes.
+/// SocketClient against TCP listeners on 127.0.0.1 inside the test. The "Socket" messages are handed over by
+/// MessageCenter.DealMessage, the main thread's call, in WebServer.Wait's frames.
 /// </summary>
 public class SocketTests
 {
