@@ -43,9 +43,11 @@ public class PluginManager
     {
         FramePump.NextFrame(delegate
         {
+            string status = Application.internetReachability == NetworkReachability.NotReachable ? "NotReachable" : "Reachable";
+            Debug.Log("network check answered: " + status);
             if (callback != null)
             {
-                callback(Application.internetReachability == NetworkReachability.NotReachable ? "NotReachable" : "Reachable");
+                callback(status);
             }
         });
     }
