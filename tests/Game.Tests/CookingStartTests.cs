@@ -11,6 +11,7 @@ public class CookingStartTests
         Scene.New<LauncherPage>();
         GameMgr._homePageMoudle = false;
         FrameDriver.Run(4f);
+        Assert.Contains("[Log] network check answered: Reachable", FrameDriver.Logs);
         Assert.NotEqual("Home", SceneManager.GetActiveScene().name);
         Assert.True(FrameDriver.RunUntil(() => SceneManager.GetActiveScene().name == "Home", 3f));
         Assert.True(GameMgr._homePageMoudle);

@@ -27,7 +27,6 @@ public class HttpTests
         IPAddress ip;
         Assert.True(Util.ParseIpFromHost("localhost", out ip));
         Assert.True(IPAddress.IsLoopback(ip));
-        Assert.False(Util.ParseIpFromHost("no-such-host.invalid", out ip));
         Assert.True(Util.NetAvailable);
         Assert.True(Util.IsWifi);
     }

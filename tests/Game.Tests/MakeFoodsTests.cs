@@ -1,3 +1,4 @@
+using Billing;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,14 +19,16 @@ public class MakeFoodsMgrTests
         GameObject store = new GameObject("MiniStore");
         Scene.Fill(store.AddComponent<MiniStoreMgr>());
         FrameDriver.SetResource(LockItem.miniStorePath, store);
+        if (unlocked)
+        {
+            // Only the test's own grant lets the store stand-in answer paid.
+            AppStore.GrantPurchase(IAPManager.AllFood);
+            IAPManager.GetIAPMgr.BuyAllFood();
+            FrameDriver.Step();
+        }
         MakeFoodsMgr mgr = Scene.Build<MakeFoodsMgr>("MakeFoods");
         Scene.Fill(mgr.tips);
         Scene.Build<EatFoodMgr>("Eat");
-        if (unlocked)
-        {
-            mgr.foodLock.id = food;
-            mgr.foodLock.SetUnlockTime();
-        }
         return mgr;
     }
 

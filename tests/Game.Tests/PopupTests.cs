@@ -325,7 +325,9 @@ public class MiniStoreTests : NoErrorLogs
         Assert.True(food.CheckUnlockState());
         dec.SetDecorateType(1);
         Assert.True(dec.CheckUnlockState());
-        PlayerPrefs.SetInt("IAP_" + IAPManager.AllDecorations, 1);
+        AppStore.GrantPurchase(IAPManager.AllDecorations);
+        IAPManager.GetIAPMgr.BuyAllDecorations();
+        FrameDriver.Step();
         Assert.False(dec.CheckUnlockState());
         Assert.True(food.CheckUnlockState());
     }
