@@ -16,9 +16,9 @@ public class EatFoodMgr : MonoBehaviour, IBeginDragHandler, IDragHandler
     /// <summary>Set once the picture is in place; erasing only counts while it is set.</summary>
     [System.NonSerialized]
     public bool _canEat;
-    /// <summary>The eaten share at which the food counts as eaten (the steps compare Progress with it).</summary>
+    /// <summary>The eaten share at which the food counts as eaten; the steps set it to the value they compare Progress with.</summary>
     [System.NonSerialized]
-    public float eatOverValue = 0.1f;
+    public float eatOverValue;
 
     Vector2 _boxCenter;
     Vector2 _boxSize = new Vector2(float.MaxValue, float.MaxValue);

@@ -90,10 +90,7 @@ public static class GameMgr
     /// </summary>
     public static void ShowWinDropDown(Transform win, Action showComplete, Action hideComplete, bool show)
     {
-        Tweener t = win.DOLocalMoveY(show ? 0f : 1200f, 0.5f);
-        if (show)
-            t.SetEase(Ease.OutBack);
-        t.OnComplete(() =>
+        win.DOLocalMoveY(show ? 0f : 1200f, 0.5f).OnComplete(() =>
         {
             Action done = show ? showComplete : hideComplete;
             if (done != null)
@@ -149,15 +146,14 @@ public static class GameMgr
     }
 
     /// <summary>
-    /// While sceneName is the active scene, covers it with mask and enters the module once.
+    /// Covers the scene with mask and enters the module, once while the mask is up.
     /// </summary>
     public static void ShowModule(string sceneName, string moudle, bool showAds, GameObject mask)
     {
-        if (SceneManager.GetActiveScene().name != sceneName)
+        if (mask.activeSelf)
             return;
         mask.SetActive(true);
-        if (ModuleManager.Instance.current != moudle)
-            ModuleManager.Instance.EnterModule(moudle, showAds);
+        ModuleManager.Instance.EnterModule(moudle, showAds);
     }
 
     public static void Log(string msg)

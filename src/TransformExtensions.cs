@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Shortcuts on Transform that the steps use.
+/// </summary>
 public static class TransformExtensions
 {
     public static void SetLocalPosX(this Transform t, float x)
