@@ -70,7 +70,6 @@ namespace LuaInterface
         }
 
         public static int lua_gettop(IntPtr L) { return Get(L).GetTop(); }
-        public static void lua_settop(IntPtr L, int top) { Get(L).SetTop(top); }
         public static void lua_pop(IntPtr L, int n) { Get(L).Pop(n); }
         public static LuaTypes lua_type(IntPtr L, int idx) { return (LuaTypes)(int)Get(L).Type(idx); }
 

@@ -8,13 +8,12 @@ using UnityEngine;
 
 namespace LuaInterface
 {
-    // Reads scripts from the bundles given to AddSearchBundle (latest first), then from plain folders.
+    // Reads scripts from the bundles given to AddSearchBundle (latest first), else a file at a rooted path.
     public class LuaFileUtils
     {
         static LuaFileUtils instance;
         public bool beZip = false;
         readonly List<KeyValuePair<string, AssetBundle>> bundles = new List<KeyValuePair<string, AssetBundle>>();
-        readonly List<string> searchPaths = new List<string>();
 
         public static LuaFileUtils Instance
         {
@@ -26,14 +25,6 @@ namespace LuaInterface
         {
             bundles.RemoveAll(p => p.Key == name);
             bundles.Add(new KeyValuePair<string, AssetBundle>(name, bundle));
-        }
-
-        public void AddSearchPath(string path)
-        {
-            if (!searchPaths.Contains(path))
-            {
-                searchPaths.Add(path);
-            }
         }
 
         // "a.b" (require) and "a/b.lua" (DoFile) both name "a/b.lua".
@@ -56,19 +47,6 @@ namespace LuaInterface
                     return data;
                 }
             }
-            var dirs = new List<string>(searchPaths);
-            dirs.Add(Path.Combine(Application.persistentDataPath, "lua"));
-            dirs.Add(Path.Combine(Application.dataPath, "Lua"));
-            dirs.Add(Path.Combine(Application.streamingAssetsPath, "lua"));
-            dirs.Add(Directory.GetCurrentDirectory());
-            foreach (string dir in dirs)
-            {
-                string path = Path.Combine(dir, fileName);
-                if (File.Exists(path))
-                {
-                    return File.ReadAllBytes(path);
-                }
-            }
             return Path.IsPathRooted(fileName) && File.Exists(fileName) ? File.ReadAllBytes(fileName) : null;
         }
 
@@ -80,7 +58,7 @@ namespace LuaInterface
             byte[] data = Instance.ReadFile(name);
             if (data == null)
             {
-                l.PushString("\n\tno file '" + name + "' in the Lua bundles or search paths");
+                l.PushString("\n\tno file '" + name + "' in the Lua bundles");
                 return 1;
             }
             if (l.LoadBuffer(data, "@" + name.Replace('.', '/') + ".lua") != LuaStatus.OK)

@@ -87,24 +87,6 @@ namespace UnityEngine
 
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 
-        public Color[] GetPixels()
-        {
-            var result = new Color[pixels.Length];
-            for (int i = 0; i < pixels.Length; i++)
-            {
-                result[i] = pixels[i];
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++)
-            {
-                pixels[i] = colors[i];
-            }
-        }
-
         public void Apply() { }
 
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
@@ -134,12 +116,8 @@ namespace UnityEngine
             }
         }
 
-        // Not a real JPEG/PNG: a small header ("SIMG", width, height) and the RGBA bytes.
+        // Not a real JPEG: a small header ("SIMG", width, height) and the RGBA bytes.
         public byte[] EncodeToJPG(int quality) => Encode();
-
-        public byte[] EncodeToJPG() => Encode();
-
-        public byte[] EncodeToPNG() => Encode();
 
         byte[] Encode()
         {
@@ -173,16 +151,6 @@ namespace UnityEngine
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
             => new RenderTexture(width, height);
-
-        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height);
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-            if (active == temp)
-            {
-                active = null;
-            }
-        }
     }
 
     public sealed class Sprite : Object
@@ -265,8 +233,6 @@ namespace UnityEngine
     {
         readonly byte[] content;
 
-        public TextAsset(string text) { content = Encoding.UTF8.GetBytes(text ?? ""); }
-
         internal TextAsset(byte[] bytes, string name)
         {
             content = bytes;
@@ -274,7 +240,6 @@ namespace UnityEngine
         }
 
         public string text => WWW.Decode(content);
-        public byte[] bytes => (byte[])content.Clone();
         public override string ToString() => text;
     }
 
@@ -286,8 +251,6 @@ namespace UnityEngine
         internal static string Key(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         internal static void ClearCache() { made.Clear(); }
-
-        public static Object Load(string path) => FrameDriver.GetResource(path);
 
         public static T Load<T>(string path) where T : Object
         {
@@ -423,8 +386,6 @@ namespace UnityEngine
             return request;
         }
 
-        internal IEnumerable<string> EntryNames => order.ToArray();
-
         internal byte[] ReadEntry(string name)
         {
             string key = Resolve(name);
@@ -466,8 +427,6 @@ namespace UnityEngine
             return LoadAsset(name, typeof(T)) as T;
         }
 
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-
         public Object LoadAsset(string name, Type type)
         {
             string key = Resolve(name);
@@ -500,8 +459,6 @@ namespace UnityEngine
             }
             return all.ToArray();
         }
-
-        public string[] GetAllAssetNames() => order.ConvertAll(e => e.ToLowerInvariant()).ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -611,7 +568,6 @@ namespace UnityEngine
         // Frames run faster than the network: a pending request is given up to 100 ms of real time per query,
         // so that a local server's answer arrives within a frame or two of frame time.
         public bool isDone => request == null || request.IsCompleted || request.Wait(100);
-        public float progress => isDone ? 1f : 0f;
 
         public byte[] bytes
         {

@@ -99,8 +99,6 @@ namespace UnityEngine
             playing = true;
             startTime = FrameDriver.now;
         }
-
-        public void Stop() { playing = false; }
     }
 
     public struct AnimatorStateInfo

@@ -139,7 +139,6 @@ namespace UnityEngine
         internal WebCamDevice(string name) { this.name = name; }
 
         public string name { get; }
-        public bool isFrontFacing => false;
     }
 
     // Frames come from FrameDriver.WebCamPixels / WebCamWidth / WebCamHeight.

@@ -62,7 +62,7 @@ namespace UnityEngine
 
         internal static bool IsKeyUp(KeyCode key) => inStep && keysNow.Contains(key);
 
-        /// <summary>What Resources.Load(path) returns; a GameObject put here becomes a prefab outside the scene.</summary>
+        /// <summary>What Resources.Load returns for path; a GameObject put here becomes a prefab outside the scene.</summary>
         public static void SetResource(string path, Object asset)
         {
             if (asset is GameObject go)
@@ -81,14 +81,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Behaviours())
             {
                 mb.Send("OnApplicationPause", paused);
-            }
-        }
-
-        public static void SendApplicationQuit()
-        {
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                mb.Send("OnApplicationQuit");
             }
         }
 

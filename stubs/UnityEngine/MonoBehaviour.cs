@@ -171,17 +171,10 @@ namespace UnityEngine
             });
         }
 
-        public void CancelInvoke() { FrameDriver.invokes.RemoveAll(i => i.owner == this); }
-
         public void CancelInvoke(string methodName)
         {
             FrameDriver.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
-
-        public bool IsInvoking() => FrameDriver.invokes.Exists(i => i.owner == this);
-
-        public bool IsInvoking(string methodName)
-            => FrameDriver.invokes.Exists(i => i.owner == this && i.method == methodName);
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -207,7 +200,6 @@ namespace UnityEngine
         internal int readyFrame = -1;
 
         public bool isDone => doneRaw || (readyFrame >= 0 && Time.frameCount >= readyFrame);
-        public float progress => isDone ? 1f : 0f;
 
         // An operation that completes on the next frame step.
         internal AsyncOperation NextFrame()

@@ -19,8 +19,6 @@ namespace UnityEngine
             set { objName = value ?? ""; }
         }
 
-        internal bool Alive => !destroyed;
-
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { this.name = name; }
 
         public string name { get; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager

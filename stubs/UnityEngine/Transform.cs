@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public Transform FindChild(string path) => Find(path);
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentRaw) || destroyed)

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
     }
 
     public class BaseEventData
@@ -18,11 +17,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-    }
-
-    public struct RaycastResult
-    {
-        public GameObject gameObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -35,10 +29,6 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public bool dragging { get; set; }
         public Camera pressEventCamera { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
     public interface IEventSystemHandler

@@ -99,8 +99,6 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { m_Text = value ?? ""; }
         }
-
-        public int fontSize { get; set; } = 14;
     }
 
     public abstract class BaseMeshEffect : UIBehaviour

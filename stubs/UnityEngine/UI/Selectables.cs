@@ -142,8 +142,6 @@ namespace UnityEngine.UI
             get { return UnityEventBase.Owned(ref m_OnValueChanged, this); }
         }
 
-        public OnValidateInput onValidateInput { get; set; }
-
         // Setting a different text raises onValueChanged.
         public string text
         {
