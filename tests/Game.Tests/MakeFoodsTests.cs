@@ -149,6 +149,30 @@ public class EnterMenuTests
         Assert.True(mgr.foods[3].activeSelf);
         Assert.False(menu.gameObject.activeSelf);
     }
+    [Theory]
+    [InlineData(0, 8, "roll8", "onion", "suace", "Before we get started, please check all the food ingredients")]
+    [InlineData(1, 8, "roll8", "nachos", "ketchup", "Dont leave out any of them")]
+    [InlineData(2, 4, "roll4", "potatoes", "suace", "Before we get started, please check all the food ingredients")]
+    [InlineData(4, 7, "roll7", "hot_dog", "candies", "Before we get started, please check all the food ingredients")]
+    public void EachFoodGetsItsOwnIngredientsWheelAndVoice(int food, int count, string roll, string first, string last, string voice)
+    {
+        MakeFoodsMgrTests.NewScene(food, unlocked: true);
+        GameMgr.IngredientsCount = count;
+        EnterMenu menu = Scene.Build<EnterMenu>("EnterMenu");
+        for (int i = 0; i < 8; i++)
+            Scene.Build<DynamicAsset>("item" + i, menu.Ingredients);
+        Transform wheel = (Transform)typeof(EnterMenu).GetField(roll).GetValue(menu);
+        for (int i = 0; i < count; i++)
+            new GameObject("slot" + i).transform.SetParent(wheel, false);
+        FrameDriver.Step();
+        DynamicAsset[] items = menu.Ingredients.GetComponentsInChildren<DynamicAsset>(true);
+        Assert.Equal(Path + food + ".png", menu.food.url);
+        Assert.Equal(Path + first + ".png", items[0].url);
+        Assert.Equal(Path + last + ".png", items[count - 1].url);
+        FrameDriver.Run(count * 0.85f + 3f);
+        Assert.Same(wheel, items[count - 1].transform.parent);
+        Assert.Contains("LANVORO1081/Sound/OnceM/" + voice, FrameDriver.PlayedClips);
+    }
 }
 
 public class MenuListMgrTests
