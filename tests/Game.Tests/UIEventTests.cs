@@ -86,7 +86,6 @@ public class UIEventTests
         listener.onBeginDrag = rec;
         listener.onEndDrag = rec;
         listener.onDrag = rec;
-        listener.onClick = rec;
         GameObject go = listener.gameObject;
         var e = new PointerEventData(null) { position = new Vector2(5f, 5f) };
         ExecuteEvents.Execute(go, e, ExecuteEvents.pointerDownHandler);
