@@ -73,16 +73,14 @@ public static class GameMgr
     }
 
     /// <summary>
-    /// Pulses a tapped button; keepScale returns it to its current scale instead of one.
+    /// Pulses a tapped button and returns it to its rest scale (a pulse still running is completed first);
+    /// keepScale pulses around that scale instead of one.
     /// </summary>
     public static void BtnOnClickAnimation(Transform btn, bool keepScale = false)
     {
-        Vector3 scale = keepScale ? btn.localScale : Vector3.one;
         btn.DOKill(true);
-        btn.DOScale(scale * 0.9f, 0.1f).OnComplete(() =>
-        {
-            btn.DOScale(scale, 0.1f);
-        });
+        Vector3 scale = keepScale ? btn.localScale : Vector3.one;
+        btn.DOScale(scale * 0.9f, 0.1f).SetLoops(2, LoopType.Yoyo);
     }
 
     /// <summary>

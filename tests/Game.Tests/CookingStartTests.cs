@@ -91,6 +91,18 @@ public class GameMgrTests
     }
 
     [Fact]
+    public void AQuickSecondTapLeavesTheButtonAtItsRestScale()
+    {
+        Transform btn = Scene.New<LauncherPage>().transform;
+        btn.localScale = Vector3.one * 2f;
+        GameMgr.BtnOnClickAnimation(btn, true);
+        FrameDriver.Run(0.05f);
+        GameMgr.BtnOnClickAnimation(btn, true);
+        FrameDriver.Run(0.5f);
+        Assert.Equal(Vector3.one * 2f, btn.localScale);
+    }
+
+    [Fact]
     public void ChangeSceneLoadsTheSceneAndRecordsIt()
     {
         Scene.Reset();
