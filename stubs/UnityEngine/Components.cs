@@ -81,7 +81,8 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
     }
 
-    // Plays from when it is added; a non-looping system stops after its duration.
+    // Plays from when it is added and again each time its object becomes active (play on awake); a non-looping
+    // system stops after its duration.
     public sealed class ParticleSystem : Component
     {
         double startTime;
@@ -108,12 +109,17 @@ namespace UnityEngine
         public float normalizedTime { get; }
     }
 
-    // Each state lasts one second of frame time.
+    // Each state lasts one second of frame time; the default state starts when the object becomes active.
     public sealed class Animator : Behaviour
     {
         double playStart;
 
         internal string state { get; private set; }
+
+        internal void Enabled()
+        {
+            playStart = FrameDriver.now;
+        }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {

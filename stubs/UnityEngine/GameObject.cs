@@ -94,7 +94,8 @@ namespace UnityEngine
             SetActive(value);
         }
 
-        // Awake/OnEnable (on) or OnDisable and coroutine stop (off) through the part of the tree that changed.
+        // Awake/OnEnable (on) or OnDisable and coroutine stop (off) through the part of the tree that changed; on
+        // starts what plays on awake (sources, particles, an animator's default state).
         internal void SendActivation(bool on, bool root)
         {
             if ((!root && !activeSelfRaw) || destroyed)
@@ -117,6 +118,14 @@ namespace UnityEngine
                 else if (on && c is AudioSource audio)
                 {
                     audio.Enabled();
+                }
+                else if (on && c is ParticleSystem particles)
+                {
+                    particles.Play();
+                }
+                else if (on && c is Animator animator)
+                {
+                    animator.Enabled();
                 }
             }
             foreach (Transform child in rectTransform.children.ToArray())

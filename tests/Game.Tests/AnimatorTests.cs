@@ -20,6 +20,7 @@ public class AnimatorTests
         ParticleSystem ps = Prefab("effect", "boom").AddComponent<ParticleSystem>();
         ps.loop = false;
         ps.duration = 0.5f;
+        FrameDriver.Run(2f); // the prefab is made well before the effect plays: its particles start when shown
         Transform boom = AnimatorManager.inst.PlayEffect("effect", "boom", rec, rec);
         Assert.Same(boom.gameObject, LuaRec.Calls[0][0]);
         Assert.False(AnimatorManager.inst.IsEffectActive("effectboom"));
