@@ -28,7 +28,7 @@ public class SpeexInterface
     internal static extern void decoder_dispose();
 
     [DllImport("speex")]
-    internal static extern int decoder_decode(byte[] inData, int inCount, short[] outData);
+    internal static extern int decoder_decode(byte[] inData, int inCount, short[] outData, int outCount);
 
     /// <summary>
     /// 语音库初始化
@@ -114,7 +114,7 @@ public class SpeexInterface
     {
         //采样 * 时间 一秒*采样率 决定解压缩内存大小
         short[] bufferShort = new short[SAMPLE * voiceTime];
-        int retInt = decoder_decode(sourceData, sourceData.Length, bufferShort);
+        int retInt = decoder_decode(sourceData, sourceData.Length, bufferShort, bufferShort.Length);
         float[] bufferFloat = new float[retInt];
         for (int i = 0; i < retInt; i++)
         {

@@ -78,13 +78,14 @@ void decoder_dispose(void)
 	dec_state = NULL;
 }
 
-/* Decodes every frame of inData into outData, which the caller sizes for them; returns the samples. */
-int decoder_decode(const unsigned char *inData, int inCount, short *outData)
+/* Decodes the frames of inData into outData, stopping at a whole frame that no longer fits its outCount samples;
+ * returns the samples. */
+int decoder_decode(const unsigned char *inData, int inCount, short *outData, int outCount)
 {
 	int pos = 0, samples = 0;
 	if (!dec_state || !inData || !outData)
 		return 0;
-	while (pos < inCount) {
+	while (pos < inCount && samples + dec_frame <= outCount) {
 		int bytes = inData[pos++];
 		if (bytes == 0 || pos + bytes > inCount)
 			break;
