@@ -90,6 +90,8 @@ namespace UnityEngine
 
         internal override void Added() { Play(); }
 
+        internal override void Activated() { Play(); }
+
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
         public bool isPlaying => playing && (loop || FrameDriver.now - startTime < duration);
@@ -116,7 +118,7 @@ namespace UnityEngine
 
         internal string state { get; private set; }
 
-        internal void Enabled()
+        internal override void Activated()
         {
             playStart = FrameDriver.now;
         }
@@ -144,7 +146,7 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
 
         // The object became active: a source set to play on awake plays its clip.
-        internal void Enabled()
+        internal override void Activated()
         {
             if (playOnAwake && enabled && clip != null)
             {

@@ -115,17 +115,9 @@ namespace UnityEngine
                         mb.BecameInactive();
                     }
                 }
-                else if (on && c is AudioSource audio)
+                else if (on)
                 {
-                    audio.Enabled();
-                }
-                else if (on && c is ParticleSystem particles)
-                {
-                    particles.Play();
-                }
-                else if (on && c is Animator animator)
-                {
-                    animator.Enabled();
+                    c.Activated();
                 }
             }
             foreach (Transform child in rectTransform.children.ToArray())
@@ -340,6 +332,9 @@ namespace UnityEngine
 
         // Called once the component sits on its GameObject (before any message).
         internal virtual void Added() { }
+
+        // The object became active: what plays on awake starts.
+        internal virtual void Activated() { }
 
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
