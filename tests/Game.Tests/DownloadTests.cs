@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -99,17 +100,22 @@ public sealed class WebServer : IDisposable
 /// <summary>ThreadManager.DownloadFile / ThreadDownloadFile against the test server.</summary>
 public class DownloadTests
 {
-    public class Host : MonoBehaviour { }
+    /// <summary>Starts its download in its Start, inside a frame, as the program does, so the WebClient's events run on the frame thread.</summary>
+    public class Host : MonoBehaviour
+    {
+        public IEnumerator download;
+        IEnumerator Start() { return download; }
+    }
 
     static readonly byte[] Data = Enumerable.Range(0, 300000).Select(i => (byte)(i * 7)).ToArray();
 
-    /// <summary>Starts the download on a new host and returns the completion and progress calls it gets.</summary>
+    /// <summary>Makes a host that starts the download in the next frame, and returns the completion and progress calls it gets.</summary>
     static (List<object[]> done, List<object[]> progress, string path) Download(WebServer web, string name)
     {
         Host host = Scene.New<Host>();
         List<object[]> done = new List<object[]>(), progress = new List<object[]>();
         string path = Path.Combine(FrameDriver.PersistentDataPath, "dl", "a.u3d");
-        host.StartCoroutine(ThreadManager.DownloadFile(web.Url + name, path, new MessageFunc(a => done.Add(a)), new MessageFunc(a => progress.Add(a))));
+        host.download = ThreadManager.DownloadFile(web.Url + name, path, new MessageFunc(a => done.Add(a)), new MessageFunc(a => progress.Add(a)));
         return (done, progress, path);
     }
 
