@@ -159,5 +159,9 @@ public class DownloadTests
         Assert.Equal("time out", ((ThreadDownloadFile)done[0][0]).error);
         Assert.Equal("neterror", progress.Last()[0]);
         Assert.False(File.Exists(path));
+        // The cancelled transfer ends only when the server drops its connection, and its completion runs at a later
+        // frame: close the server and let that run here, not in the next test's frames.
+        web.Dispose();
+        WebServer.Wait(() => done.Count > 1);
     }
 }
