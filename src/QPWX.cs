@@ -77,8 +77,8 @@ public class QPWX : AndroidBehaviour<QPWX> {
            // sent.
            if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); //获取jar的类
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  //获取java类中的当前activity对象
+            using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); //获取jar的类
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  //获取java类中的当前activity对象
             jo.Call("WeiXin",QPJson);
         }
            else if (Application.platform == RuntimePlatform.IPhonePlayer)
@@ -210,14 +210,14 @@ public class QPWX : AndroidBehaviour<QPWX> {
     public bool CheckWXUseable()
     {
         bool wxUseable = false;
-        // Unlike WebCallBack, this has no platform check before calling the native import.
-        wxUseable = CheckWeChatUseable();
+        // The native import is only on iPhone; every other platform reports true, as WeiXinUtl does.
+        wxUseable = Application.platform != RuntimePlatform.IPhonePlayer || CheckWeChatUseable();
         return wxUseable;
     }
 
     public void WebCallBack()
     {
-        if (Application.isMobilePlatform)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             WebCallBackTest();
         }

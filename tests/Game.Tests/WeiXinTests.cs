@@ -65,6 +65,12 @@ public class WeiXinTests
     }
 
     [Fact]
+    public void OffIPhoneWeChatCountsAsUsableWithoutTheIPhoneImport()
+    {
+        Assert.True(Start().GetComponent<QPWX>().CheckWXUseable());
+    }
+
+    [Fact]
     public void SharesWriteTheirImageAndHandTheRequestOverAndTheResultReachesLua()
     {
         GameObject phone = Start();
