@@ -57,13 +57,13 @@ public class ThreadDownloadFile
                 // Resetting the shared counter tells the polling loop in ThreadManager that the
                 // transfer is alive; otherwise it times out after about 5.2 seconds.
                 TimeCnt.timeCnt = 0;
-                // Fields and onProgress update only when the whole percent changes, so there are
-                // at most about 101 calls per file.
+                fileSize = e.TotalBytesToReceive;
+                bytesReceived = e.BytesReceived;
+                // progress and onProgress update only when the whole percent changes, so there are
+                // at most about 101 calls per file; with no content length the percent stays 0.
                 if (e.ProgressPercentage != progress)
                 {
                     progress = e.ProgressPercentage;
-                    fileSize = e.TotalBytesToReceive;
-                    bytesReceived = e.BytesReceived;
                     // 防止下载进度连接回调时，主函数退出（已经下到尾部），子函数使用onProgress变量为NULL导致崩溃
                     if (onProgress != null)
                         MessageCenter.Call(onProgress, progress, bytesReceived);
@@ -80,10 +80,10 @@ public class ThreadDownloadFile
                 {
                     error = "Cancelled";
                 }
-                else if (bytesReceived != fileSize)
+                else if (fileSize >= 0 && bytesReceived != fileSize)
                 {
-                    // Any gap between the last reported byte count and the total size counts as
-                    // failure and blocks the rename.
+                    // Any gap between the last reported byte count and the total size, when the
+                    // server gave one, counts as failure and blocks the rename.
                     error = "bytesReceived != fileSize";
                 }
                 
@@ -106,9 +106,9 @@ public class ThreadDownloadFile
                 if (error != null)
                 {
                     client.CancelAsync();
-                    client.Dispose();
                     MessageCenter.Call(onProgress, "neterror");
                 }
+                client.Dispose();
             };
             // Bytes go to path plus ".data" and are renamed to path only on success, so a partial
             // file never sits at path.
