@@ -308,7 +308,10 @@ public class VoiceChatUtl : MonoBehaviour
     /// </summary>
     public static void RevClipData(byte[] data)
     {
-        voiceCacheList.Add(data);
+        lock (voiceCacheList)
+        {
+            voiceCacheList.Add(data);
+        }
     }
 
     /// <summary>
@@ -319,10 +322,13 @@ public class VoiceChatUtl : MonoBehaviour
     {
         if (voiceCacheList != null)
         {
-            if (voiceCacheList.Count > 0)
+            lock (voiceCacheList)
             {
-                CollectClipData(voiceCacheList[0]);
-                voiceCacheList.RemoveAt(0);
+                if (voiceCacheList.Count > 0)
+                {
+                    CollectClipData(voiceCacheList[0]);
+                    voiceCacheList.RemoveAt(0);
+                }
             }
         }
     }
