@@ -77,7 +77,7 @@ public class ConnectUpdate
 	{
 		Socket handlerSend = (Socket)asyncConnect.AsyncState;
 		try{
-			handlerSend.EndConnect(asyncConnect);
+			handlerSend.EndSend(asyncConnect);
 		}catch(Exception e) {
 			Util.Log (e.ToString());
 		}
@@ -98,6 +98,7 @@ public class ConnectUpdate
 			
 		}else{
 			Util.Log("连接版本服务器失败！");
+			DisConnect();
 		}
 	}
 	
@@ -110,7 +111,13 @@ public class ConnectUpdate
 			if (!clientSocket.Connected || isTimeout)
 				return;
 			
-			lLen += clientSocket.EndReceive(aResult);
+			int nRecv = clientSocket.EndReceive(aResult);
+			if (nRecv == 0) // the server closed the connection
+			{
+				DisConnect();
+				return;
+			}
+			lLen += nRecv;
 			
 			if (lLen == 2) //消息头读完
 			{
@@ -217,7 +224,8 @@ public class ConnectUpdate
 	{
 		if (clientSocket != null)
 		{
-			clientSocket.Disconnect(true);
+			if (clientSocket.Connected)
+				clientSocket.Disconnect(true);
 			clientSocket.Close();
 			Util.Log("已经成功断开与版本服务连接！");
 		}

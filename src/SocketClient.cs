@@ -98,7 +98,8 @@ public class SocketClient
         lock (mConnLock)
         {
             System.Threading.Monitor.Wait(mConnLock, 10000);
-            if (client != null && !client.Connected && ConnectionStatus < 0)
+            TcpClient c = client;   // Close may null client meanwhile
+            if (c != null && !c.Connected && ConnectionStatus < 0)
             {
                 OnDisconnected(SOCKET_DISCONNECT, new TimeoutException("Socket Connect Timeout."));
             }
@@ -273,8 +274,8 @@ public class SocketClient
             {
                 if (c.GetStream() != null) c.GetStream().Close();
                 if (c.Client.Connected) c.Client.Shutdown(SocketShutdown.Both);
-                c.Close();
             }
+            c.Close();
         }
     }
 
