@@ -27,7 +27,7 @@ public class AndroidNative : MonoBehaviour {
         {  
             //WiFi网络, 得到信号强度  
             int tempWIFI = GetWIFISignalStrength();  
-            _signalStrength.text = "wifi：" + tempWIFI + "格子数： " + tempWIFI;  
+            _signalStrength.text = "wifi：" + tempWIFI + "格子数： " + GetSignalLevel(tempWIFI);  
         }  
         else if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)  
         {
@@ -77,7 +77,7 @@ public class AndroidNative : MonoBehaviour {
             string className1 = className;
             // A new Java object is built only to reach a static method, so the class needs a
             // public no-argument constructor.
-            AndroidJavaObject jo = new AndroidJavaObject(className1);//获得java类的实例  
+            using AndroidJavaObject jo = new AndroidJavaObject(className1);//获得java类的实例  
             int state = jo.CallStatic<int>(methodName, args);//调用静态方法  
             return state;
         }  

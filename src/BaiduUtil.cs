@@ -38,7 +38,7 @@ public class BaiduUtil : MonoBehaviour
         {
             string result = string.Empty;
             
-            WebClient webClient = new WebClient();
+            using WebClient webClient = new WebClient();
             webClient.Encoding = Encoding.UTF8;
             // Fills location as latitude,longitude.
             string get_url = string.Format(baiduLoationURL, latitude, longitude, baiduAK);
@@ -61,7 +61,7 @@ public class BaiduUtil : MonoBehaviour
         {
             string result = string.Empty;
 
-            WebClient webClient = new WebClient();
+            using WebClient webClient = new WebClient();
             webClient.Encoding = Encoding.UTF8;
             // The arguments are swapped here: coords is filled as longitude,latitude, the reverse
             // of this method's parameter order.
@@ -85,7 +85,7 @@ public class BaiduUtil : MonoBehaviour
         {
             string result = string.Empty;
 
-            WebClient webClient = new WebClient();
+            using WebClient webClient = new WebClient();
             webClient.Encoding = Encoding.UTF8;
             // Both strings go into the query as given, unescaped, so callers must pass them
             // already in the service's format.
@@ -212,6 +212,7 @@ public class BaiduUtil : MonoBehaviour
             strInfo = "服务初始化超时";
             Util.Log(strInfo);
             Util.CallMethod("BaiduMapWeb", "OnPhoneLocationResponseResult", string.Empty, string.Empty, ErrorType.LocationServiceTimeOut.ToString());
+            Input.location.Stop();
             yield break;
         }
 
@@ -220,6 +221,7 @@ public class BaiduUtil : MonoBehaviour
             strInfo = "无法确定设备位置";
             Util.Log(strInfo);
             Util.CallMethod("BaiduMapWeb", "OnPhoneLocationResponseResult", string.Empty, string.Empty, ErrorType.NotGetLocation.ToString());
+            Input.location.Stop();
             yield break;
         }
 

@@ -41,6 +41,7 @@ public class UtilPing :MonoBehaviour{
 			IPHostEntry hostInfo = System.Net.Dns.GetHostEntry(ipaddress);
 			hostIP = hostInfo.AddressList[0];
         }
+        if (myPing != null) myPing.DestroyPing();
         myPing = new Ping(hostIP.ToString());
      
         return tempPingValue;

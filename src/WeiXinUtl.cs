@@ -178,6 +178,7 @@ public class WeiXinUtl : MonoBehaviour
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0, true);
         texture.Apply();
         byte[] bytes = texture.EncodeToJPG(picquality);
+        Destroy(texture);
         Util.WriteBytes(picfilepath, bytes);
         Util.Log("截屏完成：" + picfilepath);
 

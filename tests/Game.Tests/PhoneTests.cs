@@ -15,10 +15,10 @@ public class PhoneTests
         // The phone stand-in answers 0 for the level and the state; the desktop is on a local network.
         Assert.Equal("电量级别：0电量：0", n._butterryLevel.text);
         Assert.Equal(0f, n._slider.value);
-        Assert.Equal("wifi：0格子数： 0", n._signalStrength.text);
+        Assert.Equal("wifi：0格子数： 5", n._signalStrength.text);
         n._signalStrength.text = "";
         FrameDriver.Run(10f, 0.1f);
-        Assert.Equal("wifi：0格子数： 0", n._signalStrength.text);
+        Assert.Equal("wifi：0格子数： 5", n._signalStrength.text);
     }
 
     [Fact]
