@@ -33,6 +33,7 @@ public class HotDogStep4 : MonoBehaviour {
     private bool _setMenu;
     private bool _complete;
     private float _fps;
+    private Coroutine _setPaint;
 
     void Start()
     {
@@ -143,8 +144,8 @@ public class HotDogStep4 : MonoBehaviour {
         curDrag.GetComponent<DynamicAsset>().url = "LANVORO1081/MakeFoods/HotDog/Step34/" + _id + "_1.png";
         sourceTexture.GetComponent<DynamicAsset>().url = "LANVORO1081/MakeFoods/HotDog/Step34/paint" + _id + ".png";
         // The texture is read 0.2s after the url change, so the new sprite must be in place by
-        // then.
-        StartCoroutine(GameMgr.DelayAction(0.2f,()=> {
+        // then. A drag that ends sooner stops this wait, so painting does not start after it.
+        _setPaint = StartCoroutine(GameMgr.DelayAction(0.2f,()=> {
             //画笔设置
             painter.sourceTexture = sourceTexture.sprite.texture;
             checker.SetDataByTexture((Texture2D)painter.sourceTexture, painter.penTex, painter.brushScale, 10);
@@ -216,6 +217,7 @@ public class HotDogStep4 : MonoBehaviour {
         }
         curDrag.GetComponent<DynamicAsset>().url = "LANVORO1081/MakeFoods/HotDog/Step34/" + _id + ".png";
         MusicMgr.StopOnceM("Squeeze chocalate syrup");
+        StopCoroutine(_setPaint);
         _canpaint = false;
     }
 

@@ -343,6 +343,16 @@ public class HotDogTests
         Assert.Single(FrameDriver.PlayedClips, c => c.EndsWith("/bling"));
     }
 
+    [Fact]
+    public void Step4ABottleReleasedWithinTheTextureDelayPaintsNothing()
+    {
+        HotDogStep4 s = NewStep4();
+        s.dragPainter[1].autoBack = false;
+        Scene.Drag(s.dragPainter[1].gameObject, new Vector3(15, 35, 0), 3);
+        FrameDriver.Run(1f);
+        Assert.Equal(0f, s.checker.Progress);
+    }
+
     static HotDogStep5 NewStep5()
     {
         HotDogStep5 s = Step<HotDogStep5>(4, st => st.lockItemList = new LockItem[2]);
