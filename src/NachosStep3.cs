@@ -91,9 +91,12 @@ public class NachosStep3 : MonoBehaviour
         sala.gameObject.SetActive(false);
 
         // Kills any slide-out tween still running so the spoon isn't pulled away after it's been
-        // put back.
+        // put back. A pour cut short this way never ends, so its collider and drag come back here.
         spoon.transform.DOKill();
         spoon.transform.localPosition = new Vector2(80, 400);
+        spoon.transform.localEulerAngles = Vector3.zero;
+        spoon.GetComponent<CircleCollider2D>().enabled = true;
+        dragSpoon.enabled = true;
         spoon.url = "LANVORO1081/MakeFoods/Nachos/Step3/spoon.png";
         bowlCream.transform.DOLocalMoveX(-100, 1.25f);
         bowlSala.transform.DOLocalMoveX(178, 1.25f);

@@ -333,6 +333,11 @@ public class NachosTests
         FrameDriver.Run(1.3f);
         Spoon(s, s.bowlSala.transform); // the bowl takes the spoon again
         Assert.Equal(Step3Art + "spoon_salsa.png", s.spoon.url);
+        Scene.Drag(s.spoon.gameObject, s.potRoot.position);
+        s.BtnEvent_Reset(); // while the salsa still pours
+        FrameDriver.Run(1.3f);
+        Spoon(s, s.bowlSala.transform);
+        Assert.Equal(Step3Art + "spoon_salsa.png", s.spoon.url);
         NoErrors();
     }
 }
