@@ -225,37 +225,37 @@ public class ChickenStep3 : MonoBehaviour
 		StartCoroutine(MusicMgr.PlayOnceMProtect("Liquid mixing", 4.52f));
 		loading.gameObject.SetActive(true);
 		// Steps are 0.06 each, so after n steps the value is 0.06n, e.g. 0.156 needs a prior
-		// nonzero fill. Float addition drifts from exact decimals, so these == checks match only
-		// if the accumulated value lands exactly; fillAmount is also clamped at 1.
+		// nonzero fill. Float addition drifts from exact decimals, so the checks allow 0.01 either
+		// side; fillAmount is clamped at 1, which it then equals exactly.
 		imgFill.fillAmount += 0.06f;
 
 		MixEggPlay();
 
 		// Hides the three whole eggs and shows the mixed-egg image once stirring is under way.
-		if (imgFill.fillAmount == 0.156f)
+		if (Mathf.Abs(imgFill.fillAmount - 0.156f) < 0.01f)
 		{
 			mixEgg.gameObject.SetActive(true);
 			eggInBowl[0].gameObject.SetActive(false);
 			eggInBowl[1].gameObject.SetActive(false);
 			eggInBowl[2].gameObject.SetActive(false);
 		}
-		else if(imgFill.fillAmount == 0.216f)
+		else if(Mathf.Abs(imgFill.fillAmount - 0.216f) < 0.01f)
 		{
 			StarAinmi(star[0]);
 		}
-		else if (imgFill.fillAmount == 0.336f)
+		else if (Mathf.Abs(imgFill.fillAmount - 0.336f) < 0.01f)
 		{
 			mixEgg.url = "LANVORO1081/MakeFoods/Chicken/Step3/mix2.png";
 		}
-		else if (imgFill.fillAmount == 0.516f)
+		else if (Mathf.Abs(imgFill.fillAmount - 0.516f) < 0.01f)
 		{
 			StarAinmi(star[1]);
 		}
-		else if (imgFill.fillAmount == 0.576f)
+		else if (Mathf.Abs(imgFill.fillAmount - 0.576f) < 0.01f)
 		{
 			mixEgg.url = "LANVORO1081/MakeFoods/Chicken/Step3/mix3.png";
 		}
-		else if (imgFill.fillAmount == 0.696f)
+		else if (Mathf.Abs(imgFill.fillAmount - 0.696f) < 0.01f)
 		{
 			mixEgg.url = "LANVORO1081/MakeFoods/Chicken/Step3/mix4.png";
 		}

@@ -104,10 +104,11 @@ public class OnoonStep4 : MonoBehaviour
         GameMgr.Log("process:" + imgFill.fillAmount);
         loading.gameObject.SetActive(true);
         // Each call adds 0.06, so four calls reach 0.24 (first star), eight reach 0.48 (second
-        // star), and the bar fills completely after about seventeen.
+        // star), and the bar fills completely after about seventeen. The sums drift from exact
+        // decimals, so the checks allow 0.01 either side; the full bar is clamped to exactly 1.
         imgFill.fillAmount += 0.06f;
         StartCoroutine(MusicMgr.PlayOnceMProtect("Liquid mixing",4));
-        if (imgFill.fillAmount == 0.24f)
+        if (Mathf.Abs(imgFill.fillAmount - 0.24f) < 0.01f)
         {
             there.gameObject.SetActive(false);
             bowlFlour.url = _path + "2.png";
@@ -115,7 +116,7 @@ public class OnoonStep4 : MonoBehaviour
             // The fog pulses forever until the full bar kills its tweens and hides it.
             fog.GetComponent<Image>().DOFade(1, 0.85f).SetLoops(-1, LoopType.Yoyo);
         }
-        else if (imgFill.fillAmount == 0.48f)
+        else if (Mathf.Abs(imgFill.fillAmount - 0.48f) < 0.01f)
         {
             bowlFlour.url = _path + "3.png";
             StarAinmi(stars[1]);
