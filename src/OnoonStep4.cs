@@ -122,15 +122,15 @@ public class OnoonStep4 : MonoBehaviour
             StarAinmi(stars[1]);
             fog.url = _path + "fog2.png";
         }
-        else if (imgFill.fillAmount == 1)
+        else if (imgFill.fillAmount == 1 && !_playOnce2)
         {
             imgFill.fillAmount = 2f;
             bowlFlour.url = _path + "4.png";
             StarAinmi(stars[2]);
-            fog.DOKill();
+            fog.GetComponent<Image>().DOKill();
             fog.gameObject.SetActive(false);
-            // The bar can be reached again by stirring, so the praise clip is guarded to play
-            // once.
+            // The bar stays clamped at 1, so another tick would reach it again; _playOnce2 marks
+            // it full, which keeps this branch and its praise clip to once.
             if (!_playOnce2)
             {
                 _playOnce2 = true;
