@@ -9,6 +9,11 @@ using System;
 public class MyDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
 	Vector2 _oldPos;
+	/// <summary>
+	/// What DragValidCheckEvent answered when this drag began; a forbidden drag ignores its drag
+	/// and end events too.
+	/// </summary>
+	bool _canDrag;
 
 	/// <summary>
 	/// 旧时点的局部旋转角度(欧拉角)
@@ -60,6 +65,9 @@ public class MyDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
 	public void OnBeginDrag (PointerEventData eventData)
 	{
+		_canDrag = DragValidCheckEvent == null || DragValidCheckEvent (eventData);
+		if (!_canDrag)
+			return;
 		// Saved before the first move so BackPostion restores the pre-drag pose.
 		_oldPos = transform.localPosition;
 		_oldRotation = transform.localEulerAngles;
@@ -71,11 +79,17 @@ public class MyDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
 	public void OnDrag (PointerEventData eventData)
 	{
+		if (!_canDrag)
+			return;
 		SetDraggedPosition (eventData);
+		if (OnDragAction != null)
+			OnDragAction (this, eventData);
 	}
 
 	public void OnEndDrag (PointerEventData eventData)
 	{
+		if (!_canDrag)
+			return;
 		// The final position is applied before OnEndDragAction, so listeners see the drop point
 		// before autoBack reverts it.
 		SetDraggedPosition (eventData);
