@@ -63,11 +63,11 @@ public class ChickenStep4 : MonoBehaviour
             GameMgr.LogError("====shake=="+shake);
             eggPlay();
         }
-        else
+        else if (_isCkeckShake)
         {
             MusicMgr.StopOnceM("Shake water bottle");
-            // Snaps the pot back whenever a frame has no shake, which can cut short the yoyo tween
-            // started in eggPlay.
+            // Snaps the pot back whenever a shake-checked frame has no shake, which can cut short
+            // the yoyo tween started in eggPlay; the pot's slide-in runs before checking starts.
             pot.localPosition = Vector2.zero;
         }
 
@@ -88,7 +88,7 @@ public class ChickenStep4 : MonoBehaviour
 
     private void DropEgg()
     {
-        bowl.DOLocalRotate(new Vector2(0,-25),0.5f).OnComplete(()=> 
+        bowl.DOLocalRotate(new Vector3(0,0,-25),0.5f).OnComplete(()=> 
         {
             MusicMgr.PlayOnceM("Pouring sauce");
             eggInBowl.DOLocalMove(new Vector2(-238,-172),0.25f).OnComplete(()=> 
@@ -99,7 +99,7 @@ public class ChickenStep4 : MonoBehaviour
                 eggInBowl.parent = pot;
                 eggInBowl.SetAsLastSibling();
                 eggInBowl.localScale = Vector2.one;
-                eggInBowl.localEulerAngles = Vector2.one;
+                eggInBowl.localEulerAngles = Vector2.zero;
                 eggInBowl.localPosition = Vector2.zero;
                 pot.DOLocalMove(Vector2.zero,1.25f).OnComplete(()=> 
                 {

@@ -92,7 +92,7 @@ public class ChickenStep6 : MonoBehaviour
 
     private void DropMix()
     {
-        bowl.DOLocalRotate(new Vector2(0,-25),0.5f).OnComplete(()=> 
+        bowl.DOLocalRotate(new Vector3(0,0,-25),0.5f).OnComplete(()=> 
         {
             MusicMgr.PlayOnceM("Pour Cereal");
             mix.DOLocalMove(new Vector2(-238,-172),0.25f).OnComplete(()=> 
@@ -101,7 +101,7 @@ public class ChickenStep6 : MonoBehaviour
                 // Index 2 sets the mix's depth among the pot's children.
                 mix.SetSiblingIndex(2);
                 mix.localScale = Vector2.one;
-                mix.localEulerAngles = Vector2.one;
+                mix.localEulerAngles = Vector2.zero;
                 mix.localPosition = new Vector2(-35,-35);
                 MusicMgr.PlayOnceM("Delicious");
                 shakeTips.gameObject.SetActive(true);
