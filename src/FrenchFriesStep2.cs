@@ -225,8 +225,8 @@ public class FrenchFriesStep2 : MonoBehaviour
         potato[3].url = "LANVORO1081/MakeFoods/FrenchFries/make2/Fries/" + 4 + "_2.png";
 
         // All three PotatoChange coroutines reach this check in the same frame; after the first,
-        // the DOScaleY tween has already made the scale nonzero, so the star animates once, not
-        // three times.
+        // StarAinmi has already made the scale nonzero, so the star animates once, not three
+        // times.
         if (stars[0].localScale.y == 0)
         {
             StarAinmi(stars[0]);
@@ -276,6 +276,8 @@ public class FrenchFriesStep2 : MonoBehaviour
     {
         MusicMgr.PlayOnceM("Magic effect");
 
+        // The tween moves the scale only on a later update, so a hair above 0 marks it started now.
+        star.localScale = new Vector3(star.localScale.x, 0.001f, star.localScale.z);
         star.transform.DOScaleY(1, 0.35f).
         OnComplete(() =>
         {
@@ -392,6 +394,7 @@ public class FrenchFriesStep2 : MonoBehaviour
     public void BtnEvent_TemClick()
     {
         MakeFoodsMgr.mgr.HideHandClick();
+        btnTem.interactable = false;
 
         _flashTemNum = false;
         MusicMgr.StopOnceM("Press 1");

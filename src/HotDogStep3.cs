@@ -251,6 +251,7 @@ public class HotDogStep3 : MonoBehaviour
     public void BtnEvent_TemClick()
     {
         MakeFoodsMgr.mgr.HideHandClick();
+        btnTem.interactable = false;
         _flashTemNum = false;
         MusicMgr.StopOnceM("Press 1");
         templater.GetComponent<DynamicAsset>().url = "LANVORO1081/MakeFoods/FrenchFries/make2/thermometer_1.png";

@@ -88,8 +88,12 @@ public class HotDogStep4 : MonoBehaviour {
             {
                 MusicMgr.StopOnceM("Squeeze chocalate syrup");
                 _complete = true;
-                p.Play();
-                MusicMgr.PlayOnceM("Oh yeah");
+                // The first completion plays these below, with the menu unlock.
+                if (_setMenu)
+                {
+                    p.Play();
+                    MusicMgr.PlayOnceM("Oh yeah");
+                }
                 painter.ShowScribbleComplete();
                 btnNext.gameObject.SetActive(true);
                 btnReset.gameObject.SetActive(true);

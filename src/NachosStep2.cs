@@ -43,6 +43,7 @@ public class NachosStep2 : MonoBehaviour
     int _switchCount;
     //烤的过程中
     bool _roast;
+    Coroutine _roastLoop;
 
     void Start()
     {
@@ -144,7 +145,7 @@ public class NachosStep2 : MonoBehaviour
 
                 controller.gameObject.SetActive(false);
                 _roast = true;
-                StartCoroutine(Roast());
+                _roastLoop = StartCoroutine(Roast());
             }
             else
             {
@@ -200,10 +201,10 @@ public class NachosStep2 : MonoBehaviour
 
         yield return new WaitForSeconds(3);
         pop.url = "LANVORO1081/MakeFoods/Nachos/Step2/pop3.png";
-        // Clearing _roast ends the Roast loop at its next check. StopCoroutine here is passed a
-        // new enumerator.
+        // Clearing _roast ends the Roast loop at its next check; StopCoroutine ends it now, so a
+        // glow frame still waiting can't come back after the unlit one below.
         _roast = false;
-        StopCoroutine(Roast());
+        StopCoroutine(_roastLoop);
         // Leaves the oven on the unlit frame whichever glow frame was showing.
         oven.url = "LANVORO1081/MakeFoods/Nachos/Step2/oven0.png";
 
