@@ -79,7 +79,7 @@ namespace Syvoto
 				
 				if(CGroup != null)
 				{
-					if(targetAlpha >= beginAlpha) CGroup.alpha = targetAlpha * curveSpeed; else CGroup.alpha = 1 - (beginAlpha - targetAlpha) * curveSpeed;
+					if(targetAlpha >= beginAlpha) CGroup.alpha = beginAlpha + (targetAlpha - beginAlpha) * curveSpeed; else CGroup.alpha = beginAlpha - (beginAlpha - targetAlpha) * curveSpeed;
 				}
 				
 				// Going forward, play stops at the last key's value; going back, it stops at the
@@ -104,7 +104,7 @@ namespace Syvoto
 				
 				if(CGroup != null)
 				{
-					if(targetAlpha >= beginAlpha) CGroup.alpha = targetAlpha * curveSpeed; else CGroup.alpha = 1 - (beginAlpha - targetAlpha) * curveSpeed;
+					if(targetAlpha >= beginAlpha) CGroup.alpha = beginAlpha + (targetAlpha - beginAlpha) * curveSpeed; else CGroup.alpha = beginAlpha - (beginAlpha - targetAlpha) * curveSpeed;
 				}
 				
 				// This is an exact float comparison. It only matches when Evaluate returns the
@@ -125,7 +125,7 @@ namespace Syvoto
 
 				if(CGroup != null)
 				{
-					if(targetAlpha >= beginAlpha) CGroup.alpha = targetAlpha * curveSpeed; else CGroup.alpha = 1 - (beginAlpha - targetAlpha) * curveSpeed;
+					if(targetAlpha >= beginAlpha) CGroup.alpha = beginAlpha + (targetAlpha - beginAlpha) * curveSpeed; else CGroup.alpha = beginAlpha - (beginAlpha - targetAlpha) * curveSpeed;
 				}
 
 				if(curveSpeed == curve.keys[curve.length-1].value)//遇到最大值后倒回

@@ -29,14 +29,16 @@ namespace Syvoto
 		int onceDirection = 1;
 		
 		float pingpangDirection = 1;
+		bool hasBegin = false;
 		void OnEnable()
 		{
 			// The component has no RequireComponent, so a missing RectTransform leaves TargetObj
 			// null and the next line throws.
 			if(TargetObj == null) TargetObj = transform.GetComponent<RectTransform>();
-			// The start point is captured on each enable. Any offset left by an unfinished tween
-			// becomes the new start.
-			beginPosition = TargetObj.anchoredPosition3D;
+			// The start point is captured on the first enable only, so a later enable replays from
+			// the same start.
+			if(!hasBegin) beginPosition = TargetObj.anchoredPosition3D;
+			hasBegin = true;
 			Play(true); 
 		}
 

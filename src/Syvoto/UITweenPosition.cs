@@ -43,11 +43,15 @@ namespace Syvoto
 		
 		float pingpangDirection = 1;
 		
+		bool hasBegin = false;
+		
 		void OnEnable()
 		{
 			if(TargetObj == null) TargetObj = transform;
-			// The start point is local position, captured on each enable.
-			beginposition =TargetObj.localPosition;
+			// The start point is local position, captured on the first enable only, so a later
+			// enable replays from the same start.
+			if(!hasBegin) beginposition =TargetObj.localPosition;
+			hasBegin = true;
 			Play(true); 
 		}
 
@@ -87,14 +91,14 @@ namespace Syvoto
 				if((onceDirection == 1 && curveSpeed >= curve.keys[curve.length - 1].value) || (onceDirection == -1 && curveSpeed <= curve.keys[0].value)) 
 				{
 					isplay = false;
-				    if (needBack)
+				    if (needBack && tagetPosition != BackPosition)
 					{
 						// The second leg starts where the first one ended. tagetPosition is
 						// overwritten, so the original target is lost after the first back trip.
 						beginposition =TargetObj.localPosition;
                         tagetPosition = BackPosition;
 						// ResetStart sets isplay back to true, so the isplay = false above only
-						// lasts when needBack is off.
+						// lasts when needBack is off or the back leg has ended.
 						ResetStart();
 					
 					}
@@ -138,9 +142,8 @@ namespace Syvoto
 				break;
                 //在一定时间内震荡运动
                 case TweenType.pingPangByTime:
-                    // This timer always uses scaled time, even when IgnoreTimeScale is set. With a
-                    // time scale of 0 it never reaches pingPangTime.
-                    pingPangCurrentTime += Time.deltaTime;
+                    // This timer uses unscaled time when IgnoreTimeScale is set, as the swing does.
+                    pingPangCurrentTime += IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 				if(IgnoreTimeScale)
 				{
 					timeSpeed = timeSpeed + pingpangDirection*UnityEngine.Time.unscaledDeltaTime ;

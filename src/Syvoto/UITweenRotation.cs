@@ -30,11 +30,19 @@ namespace Syvoto
 		int onceDirection = 1;
 		
 		float pingpangDirection = 1;
+		bool hasBegin = false;
 		void OnEnable()
 		{
 			if(TargetObj == null) TargetObj = transform;
-			// The start is read as world-space Euler angles.
-			beginrotation = TargetObj.eulerAngles;
+			// The start is read as world-space Euler angles, on the first enable only, so a later
+			// enable replays from the same start.
+			if(!hasBegin) beginrotation = TargetObj.eulerAngles;
+			hasBegin = true;
+			// The angles read back in 0..360, so a start of -10 comes back as 350; such a start is
+			// taken back below 0 when that is nearer the target, so the blend turns the short way.
+			if(beginrotation.x - tagetRotation.x > 180f) beginrotation.x -= 360f;
+			if(beginrotation.y - tagetRotation.y > 180f) beginrotation.y -= 360f;
+			if(beginrotation.z - tagetRotation.z > 180f) beginrotation.z -= 360f;
 			Play(true);
 		}
 

@@ -53,8 +53,8 @@ namespace Syvoto
         float pingpangDirection = 1;
 
         /// <summary>
-        /// The start scale is captured once in Start, unlike the other tweens, which capture it on
-        /// each enable.
+        /// The start scale is captured once in Start; the other tweens capture theirs once, on
+        /// their first enable.
         /// </summary>
         void Start()
         {

@@ -29,14 +29,16 @@ namespace Syvoto
 		int onceDirection = 1;
 		
 		float pingpangDirection = 1;
+		bool hasBegin = false;
 		void OnEnable()
 		{
 			// There is no RequireComponent, so without a RectTransform TargetObj stays null and
 			// the next line throws.
 			if(TargetObj == null) TargetObj = transform.GetComponent<RectTransform>();
 			// sizeDelta is the size relative to the anchors. It equals width and height only when
-			// the anchors coincide.
-			beginSize = TargetObj.sizeDelta;
+			// the anchors coincide. It is captured on the first enable only.
+			if(!hasBegin) beginSize = TargetObj.sizeDelta;
+			hasBegin = true;
 			Play(true);
 		}
 

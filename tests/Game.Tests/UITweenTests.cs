@@ -62,6 +62,10 @@ public class UITweenTests
         FrameDriver.Run(1.1f);
         Assert.Equal(1f, Progress(t), 3);
         Assert.False(Playing(t));
+        t.gameObject.SetActive(false); // enabled again, it replays from the same start
+        t.gameObject.SetActive(true);
+        FrameDriver.Run(2f);
+        Assert.Equal(0.5f, Progress(t), 2);
     }
 
     [Theory, MemberData(nameof(Tweens))]
@@ -105,6 +109,36 @@ public class UITweenTests
         FrameDriver.Run(4f); // at the target after 3 s, then half way from it to the back position
         Assert.Equal(0f, t.transform.localPosition.x, 0);
         Assert.True(t.isplay);
+        FrameDriver.Run(1.1f); // the back leg ends the play
+        Assert.Equal(-100f, t.transform.localPosition.x, 1);
+        Assert.False(t.isplay);
+    }
+
+    [Fact]
+    public void AlphaBlendsFromItsBeginAlphaUpOrDown()
+    {
+        foreach (var (begin, target) in new[] { (0.5f, 1f), (0.8f, 0.2f) })
+        {
+            var a = (UITweenAlpha)Tween(typeof(UITweenAlpha), TweenType.once);
+            a.beginAlpha = begin;
+            a.targetAlpha = target;
+            FrameDriver.Run(2f);
+            Assert.Equal((begin + target) / 2, a.GetComponent<CanvasGroup>().alpha, 2);
+        }
+    }
+
+    [Fact]
+    public void RotationFromANegativeStartTurnsTheShortWay()
+    {
+        Scene.Reset();
+        GameObject go = new GameObject("r");
+        go.SetActive(false);
+        go.AddComponent<UITweenRotation>().tagetRotation = new Vector3(0, 0, 10);
+        go.transform.eulerAngles = new Vector3(0, 0, -10);
+        go.SetActive(true);
+        FrameDriver.Run(2f); // half way from -10 to 10
+        float z = go.transform.eulerAngles.z;
+        Assert.True(z < 1f || z > 359f, "z = " + z);
     }
 
     [Fact]
