@@ -23,6 +23,7 @@ public class HomePage : MonoBehaviour
     private string iosPrivacyUrl = "https://www.studio-site.example/privacy/";
     private string androidPrivacyUrl = "https://www.studio-site.example/privacy/";
     private Vector3 iconPos = new Vector3(0, 17f, 0f);
+    private System.Action<AdType> onAdsWillRemove;
 
     public void SendEnterGame()
     {
@@ -41,12 +42,13 @@ public class HomePage : MonoBehaviour
         { blackMask.gameObject.SetActive(true); }
 
         // Hides the cover as soon as an ad is about to be removed. The handler is added on every
-        // Awake and never removed.
-        PluginManager.Instance.OnAdsWillRemoveHandler += delegate (AdType a)
+        // Awake and removed in OnDestroy.
+        onAdsWillRemove = delegate (AdType a)
         {
             blackMask.gameObject.SetActive(false);
             GameMgr.Log("关闭黑屏");
         };
+        PluginManager.Instance.OnAdsWillRemoveHandler += onAdsWillRemove;
         // Fallback so the cover never stays up longer than 0.5 s if no ad event arrives.
         if (blackMask.gameObject.activeSelf)
             StartCoroutine(GameMgr.DelayAction(0.5f, () =>
@@ -57,6 +59,10 @@ public class HomePage : MonoBehaviour
 
         SendEnterGame();
 
+    }
+    void OnDestroy()
+    {
+        PluginManager.Instance.OnAdsWillRemoveHandler -= onAdsWillRemove;
     }
     void Start()
     {

@@ -6,9 +6,10 @@ using Xunit;
 public class HomePageTests : NoErrorLogs
 {
     // The home scene: the black cover hidden, the logo and Play at scale 0, the Play particle as Play's child 0.
-    static HomePage Home(bool black = false, bool adsRemoved = false)
+    static HomePage Home(bool black = false, bool adsRemoved = false, bool reset = true)
     {
-        Popups.New();
+        if (reset)
+            Popups.New();
         GameMgr._showHomePageBlack = black;
         PluginManager.Instance.SetAdRemovedByIAP(adsRemoved);
         GameObject go = new GameObject("HomePage");
@@ -37,6 +38,21 @@ public class HomePageTests : NoErrorLogs
 
         Assert.False(Home(black: false).blackMask.activeSelf);
         Assert.False(Home(black: true, adsRemoved: true).blackMask.activeSelf);
+    }
+
+    [Fact]
+    public void AnAdRemovalReachesOnlyTheHomePageOfTheLoadedScene()
+    {
+        HomePage old = Home(black: true);
+        SceneManager.LoadScene("SelectPage");
+        FrameDriver.Step();
+        Assert.True(old == null);
+        HomePage home = Home(black: true, reset: false);
+        var raise = (System.Action<AdType>)typeof(PluginManager).GetField("OnAdsWillRemoveHandler",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PluginManager.Instance);
+        raise(AdType.Interstitial);
+        Assert.False(home.blackMask.activeSelf);
+        Assert.Single(FrameDriver.Logs, l => l.Contains("关闭黑屏"));
     }
 
     [Fact]
