@@ -149,8 +149,29 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public bool autoGenerateMips { get; set; } = true;
 
+        static readonly List<RenderTexture> pool = new List<RenderTexture>();
+
+        static RenderTexture() { FrameDriver.Resetting += delegate { pool.Clear(); }; }
+
+        // As in the engine's pool, a released temporary of the same size is handed out again.
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-            => new RenderTexture(width, height);
+        {
+            RenderTexture rt = pool.Find(t => t.width == width && t.height == height);
+            if (rt is null)
+            {
+                return new RenderTexture(width, height);
+            }
+            pool.Remove(rt);
+            return rt;
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            if (temp is not null && !pool.Contains(temp))
+            {
+                pool.Add(temp);
+            }
+        }
     }
 
     public sealed class Sprite : Object
