@@ -74,7 +74,12 @@ public class ScreenCapture : MonoBehaviour
 
 	public Texture2D CaptureTexture2D (bool haveUI)
 	{
-		return getTexture2d (Capture (haveUI));
+		// The temporary texture goes back to the pool once its pixels are read.
+		RenderTexture rt = Capture (haveUI);
+		Texture2D tex = getTexture2d (rt);
+		RenderTexture.active = null;
+		RenderTexture.ReleaseTemporary (rt);
+		return tex;
 	}
 
 

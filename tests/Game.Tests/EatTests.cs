@@ -27,7 +27,10 @@ public class EatTests
     public void DraggingOverTheCapturedFoodErasesItAndRaisesProgress()
     {
         EatFoodMgr eat = NewEat();
+        RenderTexture pooled = RenderTexture.GetTemporary(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32);
+        RenderTexture.ReleaseTemporary(pooled);
         eat.StartCoroutine(eat.ScreenshotToEat());
+        Assert.Same(pooled, RenderTexture.GetTemporary(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32));
         Texture2D layer = eat.paint.canvas;
         Assert.Same(layer, eat.paint.GetComponent<RawImage>().texture);
         Assert.Equal((1136, 640), (layer.width, layer.height));
