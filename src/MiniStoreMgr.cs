@@ -33,7 +33,7 @@ public class MiniStoreMgr : MonoBehaviour
 	private void ShowTips (string s)
 	{
 		tips.GetChild (1).GetComponent<Text> ().text = s;
-		tips.DOScale (Vector2.one, 0.25f);
+		tips.DOScale (Vector3.one, 0.25f);
 	}
 
 	public void ShowStore (Transform root, bool show = true)

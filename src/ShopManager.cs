@@ -30,7 +30,7 @@ public class ShopManager : MonoBehaviour
 	private void ShowTips (string s)
 	{
 		tips.GetChild (1).GetComponent<Text> ().text = s;
-		tips.DOScale (Vector2.one, 0.25f);
+		tips.DOScale (Vector3.one, 0.25f);
 	}
 
 	public void ShowShop (bool show = true)

@@ -42,7 +42,7 @@ public class TipsManager : MonoBehaviour
 	/// </summary>
 	public void ShowTips (bool show = false)
 	{
-		Vector2 targetScale = show ? Vector2.one : Vector2.zero;
+		Vector3 targetScale = show ? Vector3.one : Vector3.zero;
 		transform.DOScale (targetScale, 0.15f);
 	}
 

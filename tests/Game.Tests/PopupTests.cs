@@ -97,6 +97,7 @@ public class ShopTests : NoErrorLogs
         FrameDriver.Run(0.3f);
         Assert.Equal("You have already bought this !", Popups.TipsText(shop.tips));
         Assert.Equal(Vector2.one, (Vector2)shop.tips.localScale);
+        Assert.Equal(1f, shop.tips.localScale.z);
         shop.Btnevent_Sure();
         FrameDriver.Run(0.3f);
         Assert.Equal(Vector3.zero, shop.tips.localScale);
@@ -291,6 +292,7 @@ public class MiniStoreTests : NoErrorLogs
         FrameDriver.Run(0.3f);
         Assert.Equal("You have already bought all !", Popups.TipsText(store.tips));
         Assert.Equal(Vector2.one, (Vector2)store.tips.localScale);
+        Assert.Equal(1f, store.tips.localScale.z);
         store.Btnevent_Sure();
         FrameDriver.Run(0.3f);
         Assert.Equal(Vector3.zero, store.tips.localScale);
@@ -346,6 +348,7 @@ public class TipsTests : NoErrorLogs
         FrameDriver.Run(0.2f);
         Assert.Equal(TipsManager.reset, tips.txtDes.text);
         Assert.Equal(Vector2.one, (Vector2)tips.transform.localScale);
+        Assert.Equal(1f, tips.transform.localScale.z);
         tips.BtnEvent_OK();
         FrameDriver.Run(0.2f);
         Assert.Equal(Vector3.zero, tips.transform.localScale);
