@@ -129,7 +129,9 @@ public class MiniStoreMgr : MonoBehaviour
 			AudioManager.Instance.volume = 0;
 			var result = PluginManager.Instance.ShowRewardAdOrShowCrossIfRewardNotReady ((name, amount, skip) => {
 				OnAdsRewardHandler (name, amount, skip);
-				BtnEvent_HideStore ();
+				// The window is destroyed 1.2 s after the hide above, mostly before the ad ends.
+				if (this != null)
+					BtnEvent_HideStore ();
 			});
 			if (!result) {
 				AudioManager.Instance.volume = 1f;

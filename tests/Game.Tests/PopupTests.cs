@@ -259,9 +259,12 @@ public class MiniStoreTests : NoErrorLogs
         FrameDriver.Run(2f);
         Assert.True(lockItem.CheckUnlockState());
         Assert.True(lockItem.gameObject.activeSelf);
+        Assert.True(store == null);
+        int clicks = FrameDriver.PlayedClips.FindAll(c => c.EndsWith("Click button")).Count;
         PluginManager.Instance.ReportRewarded("unlock", 1);
         Assert.False(lockItem.CheckUnlockState());
         Assert.False(lockItem.gameObject.activeSelf);
+        Assert.Equal(clicks, FrameDriver.PlayedClips.FindAll(c => c.EndsWith("Click button")).Count); // no hide of the destroyed window
     }
 
     [Fact]
