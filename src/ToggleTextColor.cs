@@ -20,8 +20,7 @@ public class ToggleTextColor : MonoBehaviour
             textDefaultColor = _text.color;
             _textShadow = _text.gameObject.GetComponent<BaseMeshEffect>();
             _toggle.onValueChanged.AddListener(Change);
-            // Applies the initial state. Without a BaseMeshEffect on the text this throws into the
-            // catch after the listener was already added.
+            // Applies the initial state; a text without a BaseMeshEffect changes colour only.
             Change(_toggle.isOn);
         }
         catch (System.Exception)
@@ -32,7 +31,8 @@ public class ToggleTextColor : MonoBehaviour
 
     private void Change(bool isOn)
     {
-        _textShadow.enabled = isOn;
+        if (_textShadow != null)
+            _textShadow.enabled = isOn;
         // Off means changeColor without shadow; on means the default colour with shadow.
         if (!isOn)
         {
