@@ -97,6 +97,7 @@ public class ShopTests : NoErrorLogs
         FrameDriver.Run(0.3f);
         Assert.Equal("You have already bought this !", Popups.TipsText(shop.tips));
         Assert.Equal(Vector2.one, (Vector2)shop.tips.localScale);
+        Assert.Equal(1f, shop.tips.localScale.z);
         shop.Btnevent_Sure();
         FrameDriver.Run(0.3f);
         Assert.Equal(Vector3.zero, shop.tips.localScale);
@@ -258,9 +259,12 @@ public class MiniStoreTests : NoErrorLogs
         FrameDriver.Run(2f);
         Assert.True(lockItem.CheckUnlockState());
         Assert.True(lockItem.gameObject.activeSelf);
+        Assert.True(store == null);
+        int clicks = FrameDriver.PlayedClips.FindAll(c => c.EndsWith("Click button")).Count;
         PluginManager.Instance.ReportRewarded("unlock", 1);
         Assert.False(lockItem.CheckUnlockState());
         Assert.False(lockItem.gameObject.activeSelf);
+        Assert.Equal(clicks, FrameDriver.PlayedClips.FindAll(c => c.EndsWith("Click button")).Count); // no hide of the destroyed window
     }
 
     [Fact]
@@ -291,6 +295,7 @@ public class MiniStoreTests : NoErrorLogs
         FrameDriver.Run(0.3f);
         Assert.Equal("You have already bought all !", Popups.TipsText(store.tips));
         Assert.Equal(Vector2.one, (Vector2)store.tips.localScale);
+        Assert.Equal(1f, store.tips.localScale.z);
         store.Btnevent_Sure();
         FrameDriver.Run(0.3f);
         Assert.Equal(Vector3.zero, store.tips.localScale);
@@ -346,6 +351,7 @@ public class TipsTests : NoErrorLogs
         FrameDriver.Run(0.2f);
         Assert.Equal(TipsManager.reset, tips.txtDes.text);
         Assert.Equal(Vector2.one, (Vector2)tips.transform.localScale);
+        Assert.Equal(1f, tips.transform.localScale.z);
         tips.BtnEvent_OK();
         FrameDriver.Run(0.2f);
         Assert.Equal(Vector3.zero, tips.transform.localScale);
