@@ -234,15 +234,13 @@ public class AnimatorManager {
             {
                 if (callback != null)
                 {
-                    // Removal and Destroy happen only when a callback exists; without one the
-                    // finished effect stays in the scene and the dictionary.
                     callback.Call(root);
-                    if (playingEffects.ContainsKey(key))
-                    {
-                        playingEffects.Remove(key);
-                    }
-                    GameObject.Destroy(root);
                 }
+                if (playingEffects.ContainsKey(key))
+                {
+                    playingEffects.Remove(key);
+                }
+                GameObject.Destroy(root);
                 yield break;
             }
         }
@@ -259,13 +257,13 @@ public class AnimatorManager {
             if (callback != null)
             {
                 callback.Call(root);
-                if (playingEffects.ContainsKey(key))
-                {
-                    playingEffects.Remove(key);
-                }
-
-                GameObject.Destroy(root);
             }
+            if (playingEffects.ContainsKey(key))
+            {
+                playingEffects.Remove(key);
+            }
+
+            GameObject.Destroy(root);
         }
     }
 
@@ -280,13 +278,13 @@ public class AnimatorManager {
             if (callback != null)
             {
                 callback.Call(root);
-                if (playingEffects.ContainsKey(key))
-                {
-                    playingEffects.Remove(key);
-                }
-
-                GameObject.Destroy(root);
             }
+            if (playingEffects.ContainsKey(key))
+            {
+                playingEffects.Remove(key);
+            }
+
+            GameObject.Destroy(root);
         }
     }
 
@@ -406,6 +404,8 @@ public class AnimatorManager {
             yield break;
         }
 
+        // The state set by Play is current only from the next frame on.
+        yield return null;
         while (true)
         {
             //判断动画是否播放完毕

@@ -47,6 +47,26 @@ public class AnimatorTests
     }
 
     [Fact]
+    public void AnEffectWithNoCompleteCallbackIsStillRemovedWhenItEnds()
+    {
+        Lobby.Start();
+        Bundles.Write("res_effect", "boom.prefab", "smoke.prefab");
+        ParticleSystem ps = Prefab("effect", "boom").AddComponent<ParticleSystem>();
+        ps.loop = false;
+        ps.duration = 0.5f;
+        Prefab("effect", "smoke").AddComponent<ParticleSystem>();
+        Transform boom = AnimatorManager.inst.PlayEffect("effect", "boom", null, null);
+        Transform smoke = AnimatorManager.inst.PlayEffect("effect", "smoke", null, null);
+        Transform plane = AnimatorManager.inst.DDZPlayEffect("effect", "smoke", 1f, null, null);
+        FrameDriver.Run(1.5f);
+        Assert.True(boom == null && plane == null);
+        Assert.True(smoke.gameObject.activeSelf);
+        FrameDriver.Run(2f);
+        Assert.True(smoke == null);
+        Assert.False(AnimatorManager.inst.IsEffectActive(null));
+    }
+
+    [Fact]
     public void AnimatorsPlayCompleteAndStop()
     {
         Lobby.Start();
@@ -68,6 +88,12 @@ public class AnimatorTests
         Assert.Single(LuaRec.Calls);
         FrameDriver.Run(0.3f);
         Assert.Equal(2, LuaRec.Calls.Length);
+        // Played again after its state has ended, it calls back only when the new play ends.
+        AnimatorManager.inst.PlayAnimator_Complete("anim", "dance", null, rec);
+        FrameDriver.Run(0.5f);
+        Assert.Equal(2, LuaRec.Calls.Length);
+        FrameDriver.Run(0.6f);
+        Assert.Equal(3, LuaRec.Calls.Length);
         AnimatorManager.inst.StopAnimator("animdance");
         Assert.False(dance.gameObject.activeSelf);
     }
