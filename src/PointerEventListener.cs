@@ -97,9 +97,11 @@ public class OnMoveFunc : BaseEventListener, IDragHandler
     public void OnDrag(PointerEventData eventData)
     {
         // Converts the last frame's screen movement into world space through the press camera and
-        // moves the object by it; pressEventCamera must not be null.
-        Vector3 beginPosition = eventData.pressEventCamera.ScreenToWorldPoint(eventData.position - eventData.delta);
-        Vector3 endPosition = eventData.pressEventCamera.ScreenToWorldPoint(eventData.position);
+        // moves the object by it; on an overlay canvas there is no press camera and screen space is
+        // world space.
+        Camera cam = eventData.pressEventCamera;
+        Vector3 beginPosition = cam != null ? cam.ScreenToWorldPoint(eventData.position - eventData.delta) : (Vector3)(eventData.position - eventData.delta);
+        Vector3 endPosition = cam != null ? cam.ScreenToWorldPoint(eventData.position) : (Vector3)eventData.position;
         transform.position += (endPosition - beginPosition);
         OnFunc(eventData);
     }

@@ -116,6 +116,10 @@ public class UIEventTests
         Scene.Drag(listener.gameObject, new Vector3(30f, 40f, 0f), 3);
         Assert.Equal(new Vector3(30f, 40f, 0f), listener.transform.position);
         Assert.Equal(3, LuaRec.Calls.Length);
+        // On an overlay canvas the press camera is null: the screen movement moves it.
+        var e = new PointerEventData(null) { position = new Vector2(40f, 35f), delta = new Vector2(10f, -5f) };
+        ExecuteEvents.Execute(listener.gameObject, e, ExecuteEvents.dragHandler);
+        Assert.Equal(new Vector3(40f, 35f, 0f), listener.transform.position);
     }
 
     [Fact]
