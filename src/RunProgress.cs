@@ -59,7 +59,8 @@ public class RunProgress : MonoBehaviour
         MessageCenter.Register("RunProgress", new MessageFunc(new CSFunction(args => OnRunProgressMessage(args[0] as string))));
         MessageCenter.Register("StopProgress", new MessageFunc(new CSFunction(args => {
             CancelInvoke("UpdateProgress");
-            StopCoroutine(coroutine);
+            if (coroutine != null)
+                StopCoroutine(coroutine);
             circles.gameObject.SetActive(false);
             slider.value = 0f;
         })));

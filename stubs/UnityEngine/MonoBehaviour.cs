@@ -127,7 +127,11 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null && routine.owner == this)
+            if (routine == null)
+            {
+                throw new NullReferenceException("routine is null");
+            }
+            if (routine.owner == this)
             {
                 routine.done = true;
             }
