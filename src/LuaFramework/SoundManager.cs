@@ -32,6 +32,8 @@ namespace LuaFramework
             {
                 audio = Main.AddComponent<AudioSource>();
                 GameObject go = new GameObject("effectAudio");
+                // Kept across scene loads, as the background source on Main is.
+                GameObject.DontDestroyOnLoad(go);
                 effectAudio = go.AddComponent<AudioSource>();
             }
         }

@@ -49,6 +49,10 @@ public class LuaSoundSceneTests
         SoundManager.PlaySound("missing");
         Assert.Equal(new[] { "bgm", "click" }, FrameDriver.PlayedClips);
         Assert.Equal(0.25f, GameObject.Find("effectAudio").GetComponent<AudioSource>().volume);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
+        FrameDriver.Step();
+        SoundManager.SetSoundVolume(0.5f);
+        Assert.Equal(0.5f, GameObject.Find("effectAudio").GetComponent<AudioSource>().volume);
 
         // A hidden Sound object plays its clip, looping at the music volume, when it is shown.
         GameObject go = new GameObject("sound");
