@@ -254,18 +254,20 @@ namespace LuaFramework {
                 {
                     StartCoroutine(RunCoroutineInfo(pendingCoroutineInfos[i]));
                 }
+                pendingCoroutineInfos.Clear();
 
                 // Count is re-read on each pass, so an action queued from inside a running action
-                // still runs in this same pass.
-                for (int i = 0; i < pendingActions.Count; i++)
+                // still runs in this same pass; a DelayRun from one starts next frame. Each action
+                // leaves the queue before it runs, so one that throws does not run the others twice.
+                while (pendingActions.Count > 0)
                 {
-                    if (pendingActions[i] != null)
+                    Action action = pendingActions[0];
+                    pendingActions.RemoveAt(0);
+                    if (action != null)
                     {
-                        pendingActions[i]();
+                        action();
                     }
                 }
-                pendingActions.Clear();
-                pendingCoroutineInfos.Clear();
             }
         }
     }

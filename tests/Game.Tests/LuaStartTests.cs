@@ -162,6 +162,14 @@ public class LuaStartTests
         Assert.True(Lobby.Logged("no") && !Lobby.Logged("ok"));
         Assert.Throws<LuaException>(() => Lobby.Lua.DoString("LuaFramework.Main.DelayRun(function() end)"));
 
+        // A DelayRun from a queued action runs; an action that throws leaves the others run once.
+        Lobby.Lua.DoString(@"n = 0
+            LuaFramework.Main.DelayRun(0.1, function() n = n + 1 end)
+            LuaFramework.Main.PendingAction(function() n = n + 10 LuaFramework.Main.DelayRun(0.1, function() n = n + 100 end) end)
+            LuaFramework.Main.PendingAction(function() error('boom') end)");
+        FrameDriver.Run(0.5f);
+        Assert.Equal(111.0, Convert.ToDouble(Lobby.Lua.DoString("return n")[0]));
+
         bool ok = false;
         Scene.New<Main>().ShowMsgBox("no dialog", () => ok = true, null);
         Assert.True(ok);
