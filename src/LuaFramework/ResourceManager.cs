@@ -107,8 +107,8 @@ namespace LuaFramework {
         }
 
         /// <summary>
-        /// Unlike UnloadBundle this leaves the md5 record in place, so a later AddBundle without
-        /// md5 would still pass IsLoaded against the old value.
+        /// Like UnloadBundle this drops the md5 record, so a later AddBundle without md5 does not
+        /// pass IsLoaded against the old value.
         /// </summary>
         public static void UnloadBundleBool(string name, bool unloadAllLoadedObjects)
         {
@@ -118,6 +118,11 @@ namespace LuaFramework {
             {
                 bundles[name].Unload(unloadAllLoadedObjects);
                 bundles.Remove(name);
+
+                if (md5s.ContainsKey(name))
+                {
+                    md5s.Remove(name);
+                }
             }
         }
 
@@ -316,8 +321,8 @@ namespace LuaFramework {
         {
             if (parent == null)
             {
-                // Defaults to the UI root, and the instance is renamed to prefabName even when
-                // name is given, because name is not used after this.
+                // Defaults to the UI root; the instance is named name, or prefabName when none is
+                // given.
                 parent = Main.inst.UIRoot;
             }
             if (name == null)
@@ -342,7 +347,7 @@ namespace LuaFramework {
             }
 
             GameObject go = GameObject.Instantiate(item) as GameObject;
-            go.name = prefabName;
+            go.name = name;
             go.layer = LayerMask.NameToLayer("Default");
             // worldPositionStays false keeps the prefab's local layout under the new parent.
             go.transform.SetParent(parent, false);

@@ -28,6 +28,7 @@ public class ResourceTests
         Transform panel = ResourceManager.LoadPrefab("ui/hall", "Panel");
         Assert.Equal("Panel", panel.name);
         Assert.Same(main.UIRoot, panel.parent);
+        Assert.Equal("Tips", ResourceManager.LoadPrefab("ui/hall", "Panel", panel, "Tips").name);
 
         Lobby.Lua.DoString(@"
             local R = LuaFramework.ResourceManager
