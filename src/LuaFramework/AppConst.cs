@@ -50,19 +50,19 @@ namespace LuaFramework
 
 		public static List<string> DB2RMJ_PrefabPath = new List<string>()
 		{
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab/BetView",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab/GameView",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab/Other",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab/OverView",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/effects"
+			"Assets/_GameModule/DongBei2RenMaJiang/_AssetsBundleRes/prefab/BetView",
+			"Assets/_GameModule/DongBei2RenMaJiang/_AssetsBundleRes/prefab/GameView",
+			"Assets/_GameModule/DongBei2RenMaJiang/_AssetsBundleRes/prefab/Other",
+			"Assets/_GameModule/DongBei2RenMaJiang/_AssetsBundleRes/prefab/OverView",
+			"Assets/_GameModule/DongBei2RenMaJiang/_AssetsBundleRes/effects"
 		};
 
 		public static List<string> LFDDZ_PrefabPath = new List<string>()
 		{
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab_battle",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab_effect",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab_over",
-			"Assets/_GameModule/DaQing4RenMaJiang/_AssetsBundleRes/prefab_setting"
+			"Assets/_GameModule/LeFanDouDiZhu/_AssetsBundleRes/prefab_battle",
+			"Assets/_GameModule/LeFanDouDiZhu/_AssetsBundleRes/prefab_effect",
+			"Assets/_GameModule/LeFanDouDiZhu/_AssetsBundleRes/prefab_over",
+			"Assets/_GameModule/LeFanDouDiZhu/_AssetsBundleRes/prefab_setting"
 		};
 
 		public static List<string> MDDZ_PrefabPath = new List<string>()

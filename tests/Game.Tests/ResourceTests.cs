@@ -40,6 +40,14 @@ public class ResourceTests
         FrameDriver.RunFrames(3);
         Assert.Equal("2truefalse", Lobby.Lua.DoString("return Later")[0]);
         ResourceManager.UnloadBundle("res_ui");
+
+        // Each game module's prefab folders lie under that module's own folder.
+        foreach (string module in new[] { "DaQing4RenMaJiang", "DongBei2RenMaJiang", "LeFanDouDiZhu" })
+        {
+            AppInfo.moduleName = module;
+            Assert.All(AppConst.GetCurrentGameModulePrefabPath(), p => Assert.StartsWith("Assets/_GameModule/" + module + "/", p));
+        }
+        AppInfo.moduleName = "DaQing4RenMaJiang";
     }
 
     [Fact]
