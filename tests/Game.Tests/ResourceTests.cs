@@ -28,6 +28,7 @@ public class ResourceTests
         Transform panel = ResourceManager.LoadPrefab("ui/hall", "Panel");
         Assert.Equal("Panel", panel.name);
         Assert.Same(main.UIRoot, panel.parent);
+        Assert.Equal("Tips", ResourceManager.LoadPrefab("ui/hall", "Panel", panel, "Tips").name);
 
         Lobby.Lua.DoString(@"
             local R = LuaFramework.ResourceManager
@@ -39,6 +40,14 @@ public class ResourceTests
         FrameDriver.RunFrames(3);
         Assert.Equal("2truefalse", Lobby.Lua.DoString("return Later")[0]);
         ResourceManager.UnloadBundle("res_ui");
+
+        // Each game module's prefab folders lie under that module's own folder.
+        foreach (string module in new[] { "DaQing4RenMaJiang", "DongBei2RenMaJiang", "LeFanDouDiZhu" })
+        {
+            AppInfo.moduleName = module;
+            Assert.All(AppConst.GetCurrentGameModulePrefabPath(), p => Assert.StartsWith("Assets/_GameModule/" + module + "/", p));
+        }
+        AppInfo.moduleName = "DaQing4RenMaJiang";
     }
 
     [Fact]
