@@ -17,6 +17,8 @@ public class ThreadDownloadFile
     public long bytesReceived = 0;
     // 有错误时，错误内容
     public string error = null;
+    // Seconds since this download's last event, counted by ThreadManager's polling loop.
+    public float timeCnt = 0;
     public string url;
     public string path;
 
@@ -54,9 +56,9 @@ public class ThreadDownloadFile
             System.Net.ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => { return d == System.Net.Security.SslPolicyErrors.None; };
             client.DownloadProgressChanged += (sender, e) =>
             {
-                // Resetting the shared counter tells the polling loop in ThreadManager that the
+                // Resetting this download's counter tells the polling loop in ThreadManager that the
                 // transfer is alive; otherwise it times out after about 5.2 seconds.
-                TimeCnt.timeCnt = 0;
+                timeCnt = 0;
                 // Fields and onProgress update only when the whole percent changes, so there are
                 // at most about 101 calls per file.
                 if (e.ProgressPercentage != progress)
@@ -71,7 +73,7 @@ public class ThreadDownloadFile
             };
             client.DownloadFileCompleted += (sender, e) =>
             {
-                TimeCnt.timeCnt = 0;
+                timeCnt = 0;
                 if (e.Error != null)
                 {
                     error = e.Error.Message;

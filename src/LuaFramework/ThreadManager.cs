@@ -21,9 +21,9 @@ namespace LuaFramework
         {
             bool isComplete = false;
             // The worker only sets the flag, and the coroutine checks it each frame, so onComplete
-            // runs on the main thread. If doFunc throws, the flag stays false and onComplete never
-            // runs.
-            Thread td = new Thread(() => { doFunc(); isComplete = true; });
+            // runs on the main thread. If doFunc throws, the exception is logged and the flag is
+            // still set, so onComplete runs.
+            Thread td = new Thread(() => { try { doFunc(); } catch (System.Exception e) { Util.LogException(e); } isComplete = true; });
             td.Start();
 
             while (!isComplete)
@@ -45,16 +45,15 @@ namespace LuaFramework
 
         IEnumerator _DownloadFile(string url, string path, MessageFunc onComplete = null, MessageFunc onProgress = null)
         {
-            TimeCnt.timeCnt = 0;
             var tdf = new ThreadDownloadFile(url, path, onComplete, onProgress);
 
             while (!tdf.isComplete)
             {
-                // Adding 0.2 per 0.2-second wait makes timeCnt roughly the seconds since the last
-                // download event; above 5.2 means about 26 quiet polls.
-                TimeCnt.timeCnt += 0.2f;
-                Util.LogError("------- Cnt:" + TimeCnt.timeCnt);
-                if (TimeCnt.timeCnt > 5.2f)
+                // Adding 0.2 per 0.2-second wait makes timeCnt roughly the seconds since this
+                // download's last event; above 5.2 means about 26 quiet polls.
+                tdf.timeCnt += 0.2f;
+                Util.LogError("------- Cnt:" + tdf.timeCnt);
+                if (tdf.timeCnt > 5.2f)
                 {
                     tdf.isComplete = true;
                     tdf.error = "time out";
@@ -65,7 +64,7 @@ namespace LuaFramework
                 }
                 yield return new WaitForSeconds(0.2f);
             }
-            TimeCnt.timeCnt = 0;
+            tdf.timeCnt = 0;
         }
 
         public static IEnumerator DownloadFile(string url, string path, MessageFunc onComplete = null, MessageFunc onProgress = null)

@@ -164,4 +164,14 @@ public class DownloadTests
         web.Dispose();
         WebServer.Wait(() => done.Count > 1);
     }
+
+    [Fact]
+    public void WorkThatThrowsOnItsThreadStillCompletes()
+    {
+        Lobby.Start();
+        bool completed = false;
+        ThreadManager.Do(() => throw new InvalidOperationException("broken work"), () => completed = true);
+        Assert.True(Lobby.RunUntil(() => completed, 5));
+        Assert.True(Lobby.Logged("broken work"));
+    }
 }
