@@ -28,7 +28,7 @@ namespace LuaFramework
         private Action<byte[]> _streamCallback;
 
         /// <summary>
-        /// Defaults: 30 s connect timeout, GET, no body, no streaming, no resume.
+        /// Defaults: 30 s timeout, GET, no body, no streaming, no resume.
         /// </summary>
         public WWWRequest(string url) : this(url, 30, null, null, HTTPMethods.Get, null, null, -1) { }
         public WWWRequest(string url, float timeout) : this(url, timeout, null, null, HTTPMethods.Get, null, null, -1) { }
@@ -42,9 +42,8 @@ namespace LuaFramework
             uri = new Uri(url);
             request = new HTTPRequest(uri, method, OnRequestDelegate);
             request.ConnectTimeout = TimeSpan.FromSeconds(timeout);
-            // The whole request timeout is always 10 s whatever timeout is passed; that argument
-            // only sets the connect timeout.
-            request.Timeout = TimeSpan.FromSeconds(10);
+            // The timeout passed bounds both the connect and the whole request.
+            request.Timeout = TimeSpan.FromSeconds(timeout);
             request.IsKeepAlive = true;
 
             if (headers != null)
@@ -226,7 +225,7 @@ namespace LuaFramework
 
         /// <summary>
         /// Streamed fragments go to the callback before the state is checked, so data received
-        /// before an error is still delivered; exceptions there are dropped.
+        /// before an error is still delivered; an exception there becomes the request's error.
         /// </summary>
         private void OnRequestDelegate(HTTPRequest req, HTTPResponse resp)
         {
@@ -243,8 +242,9 @@ namespace LuaFramework
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    _error = e.Message;
                 }
             }
             switch (req.State)
@@ -255,13 +255,13 @@ namespace LuaFramework
                     // with the status code in _error.
                     if (resp.IsSuccess)
                     {
-                        _error = string.Empty;
+                        _error = _error ?? string.Empty;
                     }
                     else
                     {
                         if (req.Response != null)
                         {
-                            if(string.IsNullOrEmpty(req.Response.Message))
+                            if(!string.IsNullOrEmpty(req.Response.Message))
                             {
                                 Debug.LogWarning("req.Response.Message:" + req.Response.Message);
                             }

@@ -71,11 +71,22 @@ public class HttpTests
             dl = W.Download(URL .. 'big.bin', function(p, now, total) dlp = {p, now, total} end, function(bytes) f:write(bytes) end, 0)
             rs = W.Download(URL .. 'big.bin', function(p, now, total) rsp = {p, now, total} end, function(bytes) rsn = (rsn or 0) + #bytes end, 100000)
             up = W.Upload(URL .. 'up', DIR .. 'up.bin', function(p, now, total) upp = {p, now, total} end)
-            function done() if dl.isDone and f then f:close() f = nil end return dl.isDone and rs.isDone and up.isDone end",
+            bad = W.Download(URL .. 'big.bin', function() end, function(bytes) error('disk full') end, 0)
+            function done() if dl.isDone and f then f:close() f = nil end return dl.isDone and rs.isDone and up.isDone and bad.isDone end",
             "dlp[1], dlp[2], dlp[3], dl.error, rsp[1], rsp[2], rsp[3], rsn, upp[1], upp[3], up.text");
         Assert.Equal("1.0 120000 120000 nil 1.0 120000 120000 20000 1.0 1000 ok", r);
         Assert.Equal(Big, File.ReadAllBytes(Util.dataPath + "big.bin"));
         Assert.Equal(Big.Take(1000), web.Posted);
+        Assert.Contains("disk full", (string)Lobby.Lua.DoString("return bad.error")[0]);   // the fragment was not taken
+    }
+
+    [Fact]
+    public void WWWRequestTimesOutAfterTheTimeoutItIsGiven()
+    {
+        using WebServer web = new WebServer();
+        WWWRequest stalled = new WWWRequest(web.Url + "stall", 1);
+        Assert.True(WebServer.Wait(() => stalled.isDone, 3));
+        Assert.Equal("请求超时", stalled.error);
     }
 
     [Fact]
