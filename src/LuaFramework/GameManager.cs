@@ -332,7 +332,7 @@ namespace LuaFramework {
                     if (isFiles) {
                         filesContent = File.ReadAllText(filePath);
                     } 
-                    else {
+                    else if (!name.EndsWith(".mp4")) {
                         ResourceManager.UnloadBundle(name);
                         AssetBundleCreateRequest req = AssetBundle.LoadFromFileAsync(writePath + name);
                         yield return req;
@@ -345,7 +345,7 @@ namespace LuaFramework {
                     }
                 }                
                 else if (Application.platform == RuntimePlatform.OSXEditor) {
-                    if (isFiles || name.EndsWith(".u3d")) {
+                    if (isFiles || name.EndsWith(".u3d") || name.EndsWith(".mp4")) {
                         localPath = localPath.Replace("file:///", string.Empty);
                         if (!Directory.Exists(writePath)) {
                             Directory.CreateDirectory(writePath);
@@ -382,6 +382,9 @@ namespace LuaFramework {
                             Util.Log("---------------本地文件不存在 " + name);
                         }
                     }
+                    else if (name.EndsWith(".mp4")) {
+                        File.WriteAllBytes(writePath + name, www.bytes);
+                    }
                     else if (www.assetBundle != null) {
                         File.WriteAllBytes(writePath + name, www.bytes);
                         yield return new WaitForEndOfFrame();
@@ -392,7 +395,8 @@ namespace LuaFramework {
                     }
                 }
 
-                if (!isFiles) {
+                // A video is written as it is, not loaded as a bundle.
+                if (!isFiles && !name.EndsWith(".mp4")) {
                     if (bundle != null) {
                         if (isGameModule) {
                             string path = Util.dataPath + AppInfo.moduleName + "/" + name;
@@ -467,6 +471,7 @@ namespace LuaFramework {
             else
             {
                 Util.Log("---------------本地无配置文件，需要下载资源");
+                localModuleFilesMap = new Dictionary<string, string>();
             }
             string moduleDownloadUrl = downloadUrl + gameName + "/" + resVersion + "/";
             //下载模块配置文件
@@ -536,7 +541,8 @@ namespace LuaFramework {
             if (needDownloadFiles.Count > 0)
             {
                 yield return NoWifiConfirm();
-                yield return NeedConfirm("需要更新资源， 是否更新？");
+                if (isConfirmOk)
+                    yield return NeedConfirm("需要更新资源， 是否更新？");
                 if (isConfirmOk)
                 {
                     ABDownloadProgress pro = new ABDownloadProgress();

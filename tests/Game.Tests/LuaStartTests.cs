@@ -123,6 +123,17 @@ public class LuaStartTests
     }
 
     [Fact]
+    public void AVideoInTheAssetsListIsCopiedAsItIsAndLuaStarts()
+    {
+        Lobby.New();
+        byte[] video = { 0, 0, 0, 24, 102, 116, 121, 112 };
+        File.WriteAllBytes(Path.Combine(FrameDriver.StreamingAssetsPath, "intro.mp4"), video);
+        File.AppendAllText(Path.Combine(FrameDriver.StreamingAssetsPath, "AssetsList.ini"), "\nintro.mp4=1\n");
+        Assert.True(Lobby.RunUntil(() => LuaManager.isStartOk, 5), "Lua did not start");
+        Assert.Equal(video, File.ReadAllBytes(Util.dataPath + "intro.mp4"));
+    }
+
+    [Fact]
     public void AppEventsReachLuaAndTheBackKeyOnlyOnceLuaHasStarted()
     {
         Main main = Lobby.New();
