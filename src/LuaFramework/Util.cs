@@ -43,7 +43,7 @@ namespace LuaFramework {
         public static string GetAllSectionsItems(string fileStrs, string sections)
         {
             string text = string.Empty;
-            string[] lines = fileStrs.Split('\r');
+            string[] lines = fileStrs.Split('\r', '\n');
             bool sk = false;
             for (int i = 0; i < lines.Length; i++)
             {
@@ -64,16 +64,16 @@ namespace LuaFramework {
         public static string GetSectionsValue(string fileStrs, string sections, string key)
         {
             string value = string.Empty;
-            string[] lines = fileStrs.Split('\r');
+            string[] lines = fileStrs.Split('\r', '\n');
             bool sk = false;
             for (int i = 0; i < lines.Length; i++)
             {
                 if (sk)
                 {
                     if (lines[i].Contains("[") && lines[i].Contains("]")) sk = false;
-                    else if (lines[i].Trim().Length > 0 && lines[i].Trim().Contains(key + "="))
+                    else if (lines[i].Trim().Length > 0 && lines[i].Trim().StartsWith(key + "="))
                     {
-                        value = lines[i].Trim().Replace(key + "=", string.Empty);
+                        value = lines[i].Trim().Substring(key.Length + 1);
                         break;
                     }
                 }
@@ -437,7 +437,7 @@ namespace LuaFramework {
         {
             return Regex.Replace(
                 value,
-                @"\\u(?<Value>[a-zA-Z0-9]{4})",
+                @"\\u(?<Value>[0-9a-fA-F]{4})",
                 m =>
                 {
                     return ((char)int.Parse(m.Groups["Value"].Value, System.Globalization.NumberStyles.HexNumber)).ToString();
@@ -658,6 +658,7 @@ namespace LuaFramework {
             {
                 int day = (int)(timestamp / (3600 * 24));
                 int hour = Mathf.CeilToInt((timestamp % (3600 * 24)) * 1.0f / 3600);
+                if (hour == 24) { day++; hour = 0; }
                 timeStr = string.Format("{0}天{1}小时", day, hour);
             }
             return timeStr;

@@ -20,8 +20,8 @@ public class LuaCallTests
             function Echo(s) return s .. '!' end
             return U.md5('abc'), U.Base64('hi'), read, had, U.HasFile(path), U.GetFromPlayerPrefs('name'),
                 U.GetSectionsValue('[a]\rx=1\r[b]\rx=2\r', 'b', 'x'), U.EncodeNonAsciiCharacters('é1'),
-                U.DecodeEncodedNonAsciiCharacters('\\u00e9'), U.CallMethod('_G', 'Echo', 'hey')[0]");
-        Assert.Equal(new object[] { "900150983cd24fb0d6963f7d28e17f72", "aGk=", "hello", true, false, "Ann", "2", "\\u00e91", "é", "hey!" }, r);
+                U.DecodeEncodedNonAsciiCharacters('\\u00e9'), U.CallMethod('_G', 'Echo', 'hey')[0], U.GetSectionsValue('[b]\rmax=9\rx=2\r', 'b', 'x')");
+        Assert.Equal(new object[] { "900150983cd24fb0d6963f7d28e17f72", "aGk=", "hello", true, false, "Ann", "2", "\\u00e91", "é", "hey!", "2" }, r);
         Assert.Equal("Ann", PlayerPrefs.GetString("name"));
 
         object[] bad = Lobby.Lua.DoString("return pcall(LuaFramework.Util.md5, 'a', 'b')");
