@@ -145,7 +145,7 @@ public class ChickenStep8 : MonoBehaviour
         go.transform.parent = itemRoot;
         go.transform.position = pos;
         // A random tilt of 0-49 degrees keeps repeated sprinkles from looking identical.
-        go.transform.localEulerAngles = new Vector3(0, 0, (float)Random.Range(0, 50));
+        go.transform.localEulerAngles = new Vector3(0, 0, Random.Range(0, 50));
         go.transform.localScale = Vector2.one;
         go.SetActive(true);
 
