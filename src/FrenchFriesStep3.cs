@@ -426,7 +426,7 @@ public class FrenchFriesStep3 : MonoBehaviour
 
         SetPotatoDrag(false);
 
-        Image pic = (Image)drag.transform.GetChild(0).GetComponent<Image>();
+        Image pic = drag.transform.GetChild(0).GetComponent<Image>();
         // Sauce counts as on the fry only when its overlay alpha is exactly 1.
         eatPotato.Init(drag.GetComponent<DynamicAsset>().url, pic.GetComponent<DynamicAsset>().url, pic.color.a == 1, pic.transform.localPosition);
 
