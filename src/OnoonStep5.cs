@@ -135,7 +135,6 @@ public class OnoonStep5 : MonoBehaviour
     {
         potLight.gameObject.SetActive(true);
         _showLight = true;
-        string s = "1/light2.png";
         
         while (_showLight)
         {
@@ -143,11 +142,9 @@ public class OnoonStep5 : MonoBehaviour
             // restart the same sound each time.
             StartCoroutine(MusicMgr.PlayOnceMProtect("Freezer running", 6f));
             yield return new WaitForSeconds(0.4f);
-            s = "1/light1.png";
-            potLight.url = _path + s;
+            potLight.url = _path + "1/light1.png";
             yield return new WaitForSeconds(0.4f);
-            s = "1/light2.png";
-            potLight.url = _path + s;
+            potLight.url = _path + "1/light2.png";
         }
     }
     void TemplateEnter()
