@@ -114,8 +114,7 @@ public class ScreenCapture : MonoBehaviour
 		Texture2D texture2D = CaptureTexture2D (haveUI);
 
 		// The rect covers the whole texture, with the pivot at its centre.
-		Sprite sp = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), Vector2.one * 0.5f);
-		return sp;
+		return Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), Vector2.one * 0.5f);
 	}
 
 	/// <summary>
@@ -124,7 +123,6 @@ public class ScreenCapture : MonoBehaviour
 	/// <returns>The sprite.</returns>
 	public Sprite CaptureSprite (Texture2D tex)
 	{
-		Sprite sp = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.one * 0.5f);
-		return sp;
+		return Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.one * 0.5f);
 	}
 }
