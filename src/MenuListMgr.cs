@@ -51,8 +51,7 @@ public class MenuListMgr : MonoBehaviour
         // Cells are collected in child order, which sets which ingredient each cell shows.
         for (int i = 0; i < list.childCount; i++)
         {
-            MenuListCell mlc = list.GetChild(i).GetComponent<MenuListCell>();
-            cellList.Add(mlc);
+            cellList.Add(list.GetChild(i).GetComponent<MenuListCell>());
         }
 
     }
