@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        Color m_Color = new Color(1f, 1f, 1f, 1f);
+        Color m_Color = Color.white;
         readonly object m_CrossFadeKey = new object();
 
         public Color color
