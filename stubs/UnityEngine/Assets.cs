@@ -507,7 +507,7 @@ namespace UnityEngine
             Object asset;
             if (image)
             {
-                asset = asSprite ? (Object)Sprite.Whole(Texture2D.Placeholder(baseName)) : Texture2D.Placeholder(baseName);
+                asset = asSprite ? Sprite.Whole(Texture2D.Placeholder(baseName)) : Texture2D.Placeholder(baseName);
             }
             else if (ext == ".mp3" || ext == ".wav" || ext == ".ogg")
             {
