@@ -43,7 +43,7 @@ namespace LuaFramework {
             }
             else
             {
-                ((Object)bundle).name = name.ToLower();
+                bundle.name = name.ToLower();
                 // Replaces any bundle already under this name without unloading it.
                 bundles[name] = bundle;
 
@@ -257,7 +257,7 @@ namespace LuaFramework {
             {
                 if (assetName.IndexOf('.') >=0)
                 {
-                    assetName = ((Object)bundle).name + assetName;
+                    assetName = bundle.name + assetName;
                 }
                 else {
                     assetName = assetName.Substring(assetName.LastIndexOf('/') + 1);
@@ -346,7 +346,7 @@ namespace LuaFramework {
                 return null;
             }
 
-            GameObject go = GameObject.Instantiate(item) as GameObject;
+            GameObject go = GameObject.Instantiate(item);
             go.name = name;
             go.layer = LayerMask.NameToLayer("Default");
             // worldPositionStays false keeps the prefab's local layout under the new parent.
