@@ -16,7 +16,7 @@ namespace LuaFramework
             sound = gameObject.AddComponent<AudioSource>();
             // Loaded from the "sound" bundle in Awake, so audioName must be set before the
             // component wakes.
-            sound.clip = (AudioClip)ResourceManager.LoadAsset<AudioClip>("sound", audioName);
+            sound.clip = ResourceManager.LoadAsset<AudioClip>("sound", audioName);
             sound.loop = loop;
             gameObject.SetActive(show);
         }
