@@ -87,7 +87,7 @@ public class LuaFramework_WWWRequestWrap
 				else
 				{
 					LuaInterface.LuaFunction func = LuaInterface.ToLua.ToLuaFunction(L, 4);
-					arg3 = (object)DelegateFactory.CreateDelegate(typeof(System.Action<float, long, long>), func) as System.Action<float, long, long>;
+					arg3 = DelegateFactory.CreateDelegate(typeof(System.Action<float, long, long>), func) as System.Action<float, long, long>;
 				}
 
 				LuaFramework.WWWRequest obj = new LuaFramework.WWWRequest(arg0, arg1, arg2, arg3);
@@ -116,7 +116,7 @@ public class LuaFramework_WWWRequestWrap
 				else
 				{
 					LuaInterface.LuaFunction func = LuaInterface.ToLua.ToLuaFunction(L, 6);
-					arg5 = (object)DelegateFactory.CreateDelegate(typeof(System.Action<float, long, long>), func) as System.Action<float, long, long>;
+					arg5 = DelegateFactory.CreateDelegate(typeof(System.Action<float, long, long>), func) as System.Action<float, long, long>;
 				}
 
 				System.Action<byte[]> arg6 = null;
@@ -129,7 +129,7 @@ public class LuaFramework_WWWRequestWrap
 				else
 				{
 					LuaInterface.LuaFunction func = LuaInterface.ToLua.ToLuaFunction(L, 7);
-					arg6 = (object)DelegateFactory.CreateDelegate(typeof(System.Action<byte[]>), func) as System.Action<byte[]>;
+					arg6 = DelegateFactory.CreateDelegate(typeof(System.Action<byte[]>), func) as System.Action<byte[]>;
 				}
 
 				// The Lua number is a double, and the cast drops any fraction toward zero, so 12.9
