@@ -95,7 +95,7 @@ namespace LuaFramework {
         private GameManager() {
             Screen.sleepTimeout = -1;
             Screen.fullScreen = true;
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = AppConst.GameFrameRate;
 
             //检测runtime版本是否更新
             CheckBuildTime();

@@ -386,7 +386,7 @@ namespace LuaFramework {
 
         public static int GetAppVersion()
         {
-            int appVersion = 2;
+            int appVersion = AppConst.Version;
 
             return appVersion;
         }
