@@ -249,7 +249,6 @@ namespace LuaFramework {
             for (int i = 0; i < lines.Length; i++) {
                 string[] items = lines[i].Split('=');
                 if (items.Length == 2) {
-                    string trimed = items[1].Trim();
                     string[] trimed2 = items[1].Trim().Split(',');
                     if (trimed2.Length == 2) {
                         files[items[0]] = trimed2[0].Trim();
