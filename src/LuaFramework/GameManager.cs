@@ -249,9 +249,9 @@ namespace LuaFramework {
             for (int i = 0; i < lines.Length; i++) {
                 string[] items = lines[i].Split('=');
                 if (items.Length == 2) {
-                    string[] trimed2 = items[1].Trim().Split(',');
-                    if (trimed2.Length == 2) {
-                        files[items[0]] = trimed2[0].Trim();
+                    string[] trimmed = items[1].Trim().Split(',');
+                    if (trimmed.Length == 2) {
+                        files[items[0]] = trimmed[0].Trim();
                     }
                     else {
                         files[items[0]] = items[1].Trim();
