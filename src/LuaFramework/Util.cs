@@ -639,10 +639,10 @@ namespace LuaFramework {
 
                 foreach (IPAddress ip in ips)
                 {
-                    string ips1 = ip.ToString();
-                    if (!string.IsNullOrEmpty(ips1))
+                    string ipString = ip.ToString();
+                    if (!string.IsNullOrEmpty(ipString))
                     {
-                        IP = ips1;
+                        IP = ipString;
                         break;
                     }
                 }
