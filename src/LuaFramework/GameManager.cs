@@ -95,7 +95,7 @@ namespace LuaFramework {
         private GameManager() {
             Screen.sleepTimeout = -1;
             Screen.fullScreen = true;
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = AppConst.GameFrameRate;
 
             //检测runtime版本是否更新
             CheckBuildTime();
@@ -249,10 +249,9 @@ namespace LuaFramework {
             for (int i = 0; i < lines.Length; i++) {
                 string[] items = lines[i].Split('=');
                 if (items.Length == 2) {
-                    string trimed = items[1].Trim();
-                    string[] trimed2 = items[1].Trim().Split(',');
-                    if (trimed2.Length == 2) {
-                        files[items[0]] = trimed2[0].Trim();
+                    string[] trimmed = items[1].Trim().Split(',');
+                    if (trimmed.Length == 2) {
+                        files[items[0]] = trimmed[0].Trim();
                     }
                     else {
                         files[items[0]] = items[1].Trim();

@@ -386,7 +386,7 @@ namespace LuaFramework {
 
         public static int GetAppVersion()
         {
-            int appVersion = 2;
+            int appVersion = AppConst.Version;
 
             return appVersion;
         }
@@ -639,10 +639,10 @@ namespace LuaFramework {
 
                 foreach (IPAddress ip in ips)
                 {
-                    string ips1 = ip.ToString();
-                    if (!string.IsNullOrEmpty(ips1))
+                    string ipString = ip.ToString();
+                    if (!string.IsNullOrEmpty(ipString))
                     {
-                        IP = ips1;
+                        IP = ipString;
                         break;
                     }
                 }
