@@ -70,8 +70,7 @@ public class AnimatorManager {
             group = effect.AddComponent<CanvasGroup>();
             group.blocksRaycasts = false;
         }
-        bool b = effect.activeSelf;
-        if (b)
+        if (effect.activeSelf)
         {
             // Kept inactive until the coroutine switches it on a frame later, so the start
             // callback can position it first.
@@ -119,8 +118,7 @@ public class AnimatorManager {
             group = effect.AddComponent<CanvasGroup>();
             group.blocksRaycasts = false;
         }
-        bool b = effect.activeSelf;
-        if (b)
+        if (effect.activeSelf)
         {
             effect.SetActive(false);
         }
