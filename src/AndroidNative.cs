@@ -74,10 +74,9 @@ public class AndroidNative : MonoBehaviour {
     public static int CallStatic(string className, string methodName, params object[] args)  
     {  
         try {  
-            string className1 = className;
             // A new Java object is built only to reach a static method, so the class needs a
             // public no-argument constructor.
-            using AndroidJavaObject jo = new AndroidJavaObject(className1);//获得java类的实例  
+            using AndroidJavaObject jo = new AndroidJavaObject(className);//获得java类的实例  
             int state = jo.CallStatic<int>(methodName, args);//调用静态方法  
             return state;
         }  
