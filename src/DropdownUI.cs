@@ -41,23 +41,23 @@ public class DropdownUI
             //清空默认的下拉框
             dropdown.options.Clear();
             //如果显示的内容为空，则设置为空
-            bool bTextNull = false;
-            bool bImageNull = false;
+            bool bHasText = false;
+            bool bHasImage = false;
             int textCount = 0;
             int imageCount = 0;
             if (textNames != null)
             {
                 textCount = textNames.Length;
-                bTextNull = true;
+                bHasText = true;
             }
 
             if (images != null)
             {
                 imageCount = images.Length;
-                bImageNull = true;
+                bHasImage = true;
             }
 
-            if (bTextNull || bImageNull)
+            if (bHasText || bHasImage)
             { 
                 // One option per index up to the longer array; the shorter array leaves later
                 // options without text or image. Example: 3 names and 1 image give 3 options, only
