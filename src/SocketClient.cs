@@ -13,7 +13,7 @@ public class SocketClient
     MemoryStream memStream;
     BinaryReader reader;
     public int iSocketPort;
-    private byte[] byteBuffer = new byte[8192];
+    private byte[] byteBuffer = new byte[MAX_READ];
     public string iSocketAddress = string.Empty;
     public int ConnectionStatus = -1;
     IAsyncResult onReadAsyncResult = null;
