@@ -302,7 +302,7 @@ public class SocketClient
     public void Send(ushort nCommand, LuaByteBuffer msg, byte nTargetType, int nServerID = 0)
     {
         byte[] headBytes;
-        if (nTargetType == (byte)39)    //转发游戏
+        if (nTargetType == 39)    //转发游戏
         {
             LuaFramework.ByteBuffer header = new LuaFramework.ByteBuffer();
             header.WriteByte(4);
@@ -317,7 +317,7 @@ public class SocketClient
             LuaFramework.ByteBuffer header = new LuaFramework.ByteBuffer();
             header.WriteByte(nTargetType);     // type
             header.WriteShort((ushort)nServerID);          // nLinksvrid
-            header.WriteShort((ushort)0);          // nGamesvrid
+            header.WriteShort(0);          // nGamesvrid
             header.WriteInt(0);          // seq
             header.WriteShort(nCommand);
             headBytes = header.ToBytes();
@@ -332,7 +332,7 @@ public class SocketClient
     public void SendVoice(ushort nCommand, byte[] msg, byte nTargetType, int nServerID = 0)
     {
         byte[] headBytes;
-        if (nTargetType == (byte)39)    //转发游戏
+        if (nTargetType == 39)    //转发游戏
         {
             LuaFramework.ByteBuffer header = new LuaFramework.ByteBuffer();
             header.WriteByte(4);
@@ -347,7 +347,7 @@ public class SocketClient
             LuaFramework.ByteBuffer header = new LuaFramework.ByteBuffer();
             header.WriteByte(nTargetType);     // type
             header.WriteShort((ushort)nServerID);          // nLinksvrid
-            header.WriteShort((ushort)0);          // nGamesvrid
+            header.WriteShort(0);          // nGamesvrid
             header.WriteInt(0);          // seq
             header.WriteShort(nCommand);
             headBytes = header.ToBytes();
