@@ -235,14 +235,14 @@ public class SocketClient
         {
             BinaryReader r = new BinaryReader(ms);
             byte nType = r.ReadByte();
-            uint cmd = r.ReadUInt32();
+            uint svrIds = r.ReadUInt32();
             uint seq = r.ReadUInt32();
-            int msgLen = r.ReadUInt16();
-            if (msgLen == CMD_GAME_DATA)
+            int nCommand = r.ReadUInt16();
+            if (nCommand == CMD_GAME_DATA)
             {
-                msgLen = r.ReadInt32();
+                nCommand = r.ReadInt32();
             }
-            if (msgLen == CMD_VOICE_DATA)
+            if (nCommand == CMD_VOICE_DATA)
             {
                 byte[] bytes = r.ReadBytes((int)(ms.Length - ms.Position));
                 VoiceChatUtl.RevClipData(bytes);
@@ -250,7 +250,7 @@ public class SocketClient
             else
             {
                 LuaByteBuffer buffer = new LuaByteBuffer(r.ReadBytes((int)(ms.Length - ms.Position)));
-                PostMessage(msgLen, buffer);
+                PostMessage(nCommand, buffer);
             }
         }
     }
