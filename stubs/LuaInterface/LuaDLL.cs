@@ -71,7 +71,7 @@ namespace LuaInterface
 
         public static int lua_gettop(IntPtr L) { return Get(L).GetTop(); }
         public static void lua_pop(IntPtr L, int n) { Get(L).Pop(n); }
-        public static LuaTypes lua_type(IntPtr L, int idx) { return (LuaTypes)(int)Get(L).Type(idx); }
+        public static LuaTypes lua_type(IntPtr L, int idx) { return (LuaTypes)Get(L).Type(idx); }
 
         public static string lua_tostring(IntPtr L, int idx)
         {

@@ -448,7 +448,7 @@ return wrap, newclass, setbase
 
         public int LuaGC(LuaGCOptions what, int data = 0)
         {
-            return L.GarbageCollector((LuaGC)(int)what, data);
+            return L.GarbageCollector((LuaGC)what, data);
         }
 
         public object[] DoString(string chunk, string chunkName = "LuaState.DoString")

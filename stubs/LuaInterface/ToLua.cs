@@ -359,7 +359,6 @@ namespace LuaInterface
 
         internal static int CallDelegate(IntPtr L)
         {
-            Lua l = Get(L);
             Delegate d = (Delegate)ToObject(L, 1);
             var ps = d.Method.GetParameters();
             object[] args = new object[ps.Length];
