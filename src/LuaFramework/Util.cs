@@ -386,9 +386,7 @@ namespace LuaFramework {
 
         public static int GetAppVersion()
         {
-            int appVersion = AppConst.Version;
-
-            return appVersion;
+            return AppConst.Version;
         }
 
         public static string LoadAccount(string path, bool isKeychain)
